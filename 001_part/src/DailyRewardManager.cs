@@ -161,7 +161,7 @@ public class DailyReward : MonoBehaviour
         SetDay(GetDay() + 1);
         this.SendMessage("StartNextTime");
         isGain = false;
-        MenuCoconut.instance.OnClaimDailyReward();
+        Menu.instance.OnClaimDailyReward();
         UnLoadRewardPanel ();
     }
 

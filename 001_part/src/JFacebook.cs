@@ -1,8 +1,9 @@
 using System.Collections.Generic;
 using UnityEngine;
+using Facebook.Unity;
 
 /// <summary>
-/// Keeps its read permission list; the sign-in and share methods have empty bodies.
+/// Facebook sign-in with its read permission list, and sharing; each callback logs its outcome.
 /// </summary>
 public class JFacebook : MonoBehaviour {
     public static JFacebook instance;
@@ -11,6 +12,7 @@ public class JFacebook : MonoBehaviour {
     public void Awake()
     {
         instance = this;
+        FB.Init(InitCallback, OnHideUnity);
     }
 
     public JFacebook()
@@ -24,14 +26,17 @@ public class JFacebook : MonoBehaviour {
 
     private void InitCallback()
     {
+        Debug.Log(FB.IsInitialized ? "Facebook initialised" : "Facebook failed to initialise");
     }
 
     private void OnHideUnity(bool isGameShown)
     {
+        Debug.Log("Facebook: game shown " + isGameShown);
     }
 
     public void PostMsg()
     {
+        FB.ShareLink(ShareCallback);
     }
 
     public bool isAlreadyConnected()
@@ -46,14 +51,16 @@ public class JFacebook : MonoBehaviour {
 
     private void AuthCallback()
     {
+        Debug.Log(FB.IsLoggedIn ? "Facebook login succeeded" : "Facebook login failed");
     }
 
     public void SignIn()
     {
-        
+        FB.LogInWithReadPermissions(perms, AuthCallback);
     }
 
     private void ShareCallback()
     {
+        Debug.Log(FB.Shared ? "Shared on Facebook" : "Facebook share failed");
     }
 }

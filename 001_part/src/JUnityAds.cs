@@ -98,9 +98,9 @@ public class JUnityAds : MonoBehaviour {
 	{
 		// The menu handler takes precedence when both a menu and game manager exist.
 		if(isRewarded){
-            if (MenuCoconut.instance)
+            if (Menu.instance)
             {
-                MenuCoconut.instance.OnCallBackVideo();
+                Menu.instance.OnCallBackVideo();
             }
             else if (range_mode.GameManager.instance)
             {

@@ -148,8 +148,8 @@ public class LevelFail : MonoBehaviour {
 	
 	void OpenMoreGame()
 	{
-		if(GameObject.Find("MoreGame"))
-			GameObject.Find("MoreGame").SendMessage("OpenMoreGame");
+		if(GameObject.Find("AdController"))
+			GameObject.Find("AdController").SendMessage("ShowMoreGame");
 	}
 	
 	void GuiTextureSizer(GUITexture guitextureName,float textureWidth,float textureHeight)

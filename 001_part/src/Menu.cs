@@ -4,6 +4,7 @@ using UnityEngine.UI;
 using System.IO;
 using System.Text;
 using System;
+using Billing;
 
 
 
@@ -283,16 +284,18 @@ public class Menu : MonoBehaviour
 
 	public void OnMoreGames ()
 	{
-		if(GameObject.Find("MoreGame"))
+		if(GameObject.Find("AdController"))
 		{
-			GameObject.Find("MoreGame").SendMessage("OpenMoreGame");
+			GameObject.Find("AdController").SendMessage("ShowMoreGame");
 		}
 	}
 	
 	public void OnLead (){
+		Social.ShowLeaderboardUI();
 	}
 
 	public void OnAch (){
+		Social.ShowAchievementsUI();
 	}
 
 	public void PlayAtMenu ()
@@ -632,14 +635,17 @@ public class Menu : MonoBehaviour
 
 	public void PurchaseNoAds ()
 	{
+		Store.Buy("noads", paid => { if(paid) ItemPurchaseSuccessfully(1); });
 	}
 	
 	public void Purchase5000Coins ()
 	{
+		Store.Buy("coins", paid => { if(paid) ItemPurchaseSuccessfully(2); });
 	}
 
 	public void PurchaseUnlockAllGuns ()
 	{
+		Store.Buy("unlockallguns", paid => { if(paid) ItemPurchaseSuccessfully(3); });
 	}
 	
 	
@@ -694,7 +700,7 @@ public class Menu : MonoBehaviour
 		switch(item)
 		{
 			case 1:
-				PlayerPrefs.SetInt("IsNoAdsPurchase" , 1);
+				JAdController.SetNoAdsPurchased();
 				ShowSuccessfullyPurchase("Thanks for purchasing no ads");
 				break;
 			case 2:
@@ -722,6 +728,16 @@ public class Menu : MonoBehaviour
 				}
 				break;
 		}
+	}
+	
+	public void OnCallBackVideo ()
+	{
+		ItemPurchaseSuccessfully(4);
+	}
+	
+	public void OnClaimDailyReward ()
+	{
+		UpdateMoneyText();
 	}
 	
 	void Update ()

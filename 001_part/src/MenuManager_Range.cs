@@ -379,6 +379,7 @@ public class MenuManager_Range : MonoBehaviour
 		FindObjectOfType<PopUpLoader> ().LoadPopUp (PopUpLoader.thePopUps.click);
 		if (BigAdHandler.isShowing)
 			return;
+		Social.ShowAchievementsUI ();
 	}
 
 	public void Leaderboard ()
@@ -386,6 +387,7 @@ public class MenuManager_Range : MonoBehaviour
 		FindObjectOfType<PopUpLoader> ().LoadPopUp (PopUpLoader.thePopUps.click);
 		if (BigAdHandler.isShowing)
 			return;
+		Social.ShowLeaderboardUI ();
 	}
 
 }

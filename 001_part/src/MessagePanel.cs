@@ -38,6 +38,8 @@ public class MessagePanel : MonoBehaviour
 
 	void OnSignIn ()
 	{
+		if (FindObjectOfType<JGameServices> ())
+			FindObjectOfType<JGameServices> ().OnSignIn ();
 	}
 
 	void Update ()

@@ -1,0 +1,23 @@
+using UnityEngine;
+
+/// <summary>
+/// The player on the main camera: holds the current gun and applies the camera shake's movement to
+/// the camera as an offset.
+/// </summary>
+[System.Serializable]
+public class DemoPlayerController : MonoBehaviour
+{
+	public GameObject currentGunObject; // The gun the player is using.
+
+	sfx_Camera_Shake cameraShake;
+	Vector3 restPosition; // The camera's position without shake.
+
+	public virtual void Start (){
+		cameraShake = (sfx_Camera_Shake)GetComponent(typeof(sfx_Camera_Shake));
+		restPosition = transform.localPosition;
+	}
+
+	public virtual void Update (){
+		if (cameraShake != null) transform.localPosition = restPosition + cameraShake.movement;
+	}
+}
