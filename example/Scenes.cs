@@ -110,7 +110,7 @@ public static class Scenes
 		handler.camera_Ads = Make<Camera> ("camera_Ads", ads.transform, false).gameObject;
 		handler.bigAd = Ui ("bigAd", canvas);
 		handler.smallAd = Ui ("smallAd", canvas);
-		handler.exitPage = Ui ("exitPage", canvas);
+		handler.exitPage = Ui ("adsExitPage", canvas);
 		GameObject moreGames = Ui ("moreGameContent", canvas);
 		handler.moreGameContent = new [] { moreGames };
 
