@@ -120,6 +120,7 @@ public class Explosion_Object : MonoBehaviour
                 ((Component)((Component)this).transform).GetComponent<Light>().enabled = false;
             }
         }
+        bool misfired = false;
         if (this.detonate && !this.hasDetonated)
         {
             // A failed roll leaves detonate true, so the roll repeats next frame; a misfire only
@@ -132,6 +133,10 @@ public class Explosion_Object : MonoBehaviour
                 {
                     this.detonate = this.RunArmingCheck();
                 }
+                else
+                {
+                    misfired = true;
+                }
             }
             else
             {
@@ -140,7 +145,7 @@ public class Explosion_Object : MonoBehaviour
         }
         // hasDetonated is set only in RunDetonation, after the fuse wait, so a new coroutine
         // starts every frame of that wait and each one detonates in turn.
-        if (this.detonate && !this.hasDetonated)
+        if (this.detonate && !this.hasDetonated && !misfired)
         {
             ((MonoBehaviour)this).StartCoroutine(this.Detonate());
         }

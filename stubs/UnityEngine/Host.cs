@@ -94,12 +94,12 @@ namespace UnityEngine
 			Time.time += Time.deltaTime;
 			Time.unscaledTime += FrameTime;
 			Input.NextFrame ();
-			Physics.Step ();
 			MonoBehaviour[] behaviours = Active ().SelectMany (g => g.components.OfType<MonoBehaviour> ()).Where (b => b.enabled).ToArray ();
 			foreach (MonoBehaviour b in behaviours.Where (b => !b.started)) {
 				b.started = true;
 				if (b && b.isActiveAndEnabled) Call (b, "Start", null);
 			}
+			Physics.Step ();
 			foreach (MonoBehaviour b in behaviours)
 				if (b && b.isActiveAndEnabled) Call (b, "Update", null);
 			foreach (Coroutine c in coroutines.ToArray ()) Resume (c);

@@ -48,6 +48,8 @@ namespace UnityEngine
 
 	public class Collider : Component
 	{
+		/// <summary>A ray starting this close to a surface counts as starting inside.</summary>
+		internal const float Skin = 1e-3f;
 		public bool isTrigger;
 		public bool enabled { get; set; } = true;
 		internal virtual bool Contains (Vector3 p) => false;
@@ -63,7 +65,7 @@ namespace UnityEngine
 		Vector3 WorldCenter => transform.TransformPoint (center);
 		float WorldRadius { get { Vector3 s = transform.lossyScale; return radius * Math.Max (Math.Abs (s.x), Math.Max (Math.Abs (s.y), Math.Abs (s.z))); } }
 		internal override (Vector3 min, Vector3 max) Bounds => (WorldCenter - Vector3.one * WorldRadius, WorldCenter + Vector3.one * WorldRadius);
-		internal override bool Contains (Vector3 p) => Vector3.Distance (p, WorldCenter) < WorldRadius;
+		internal override bool Contains (Vector3 p) => Vector3.Distance (p, WorldCenter) < WorldRadius + Skin;
 		internal override bool Overlaps (Vector3 c, float r) => Vector3.Distance (c, WorldCenter) <= r + WorldRadius;
 
 		internal override bool Hit (Ray ray, out float distance, out Vector3 normal)
@@ -91,7 +93,7 @@ namespace UnityEngine
 		internal override bool Contains (Vector3 p)
 		{
 			var (min, max) = Bounds;
-			return p.x > min.x && p.x < max.x && p.y > min.y && p.y < max.y && p.z > min.z && p.z < max.z;
+			return p.x > min.x - Skin && p.x < max.x + Skin && p.y > min.y - Skin && p.y < max.y + Skin && p.z > min.z - Skin && p.z < max.z + Skin;
 		}
 		internal override bool Overlaps (Vector3 c, float r)
 		{
