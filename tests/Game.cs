@@ -31,6 +31,9 @@ public abstract class Game
 		UnityEngine.Random.InitState (7);
 	}
 
+	/// <summary>The ad server stand-in, from where the tests run.</summary>
+	protected const string AdServer = "../../../../stubs/www";
+
 	protected static void Load (string scene) => Host.Load (scene);
 	protected static void Wait (float seconds) => Host.Wait (seconds);
 	protected static void Click (float x, float y) => Program.Run (new [] { "click", x + "", y + "" });

@@ -193,7 +193,7 @@ public class MenuTests : Game
 	[Fact]
 	public void TheMenuAdCycleIsBigDelayedDelayedBig ()
 	{
-		WWW.root = "../../../../stubs/www";
+		WWW.root = AdServer;
 		Load ("Splash");
 		Wait (4.1f);
 		Assert.True (Find ("bigAd").activeSelf);

@@ -110,7 +110,7 @@ public class Mode3Tests : Game
 	[Fact]
 	public void TheLevelFailScreenIsSizedShowsItsAdsAndItsButtonsWork ()
 	{
-		WWW.root = "../../../../stubs/www";
+		WWW.root = AdServer;
 		Load ("Mode3");
 		Wait (11);
 		Call ("Mode3Mananger", "LevelFailByTime");

@@ -20,7 +20,7 @@ public class RangeTests : Game
 	[Fact]
 	public void TheTitleFillsThenTapToPlayShowsTheFirstStage ()
 	{
-		WWW.root = "../../../../stubs/www";
+		WWW.root = AdServer;
 		OpenRange ();
 		Wait (1);
 		Assert.InRange (Find<Image> ("shooting").fillAmount, 0.3f, 0.7f);

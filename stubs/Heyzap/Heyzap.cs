@@ -28,7 +28,11 @@ namespace Heyzap
 		public static void ShowMediationTestSuite () => Record ("ShowMediationTestSuite");
 
 		/// <summary>Handles the back key only while an ad is on screen.</summary>
-		public static bool OnBackPressed () => HZIncentivizedAd.showing;
+		public static bool OnBackPressed ()
+		{
+			Record ("Back pressed");
+			return HZIncentivizedAd.showing;
+		}
 
 		/// <summary>Host side: forgets the SDK's state.</summary>
 		public static void Reset ()
