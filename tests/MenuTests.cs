@@ -191,7 +191,7 @@ public class MenuTests : Game
 	}
 
 	[Fact]
-	public void TheMenuAdCycleIsBigDelayedDelayedBig ()
+	public void TheMenuAndSelectionAdCyclesAlternateBigAndDelayedAds ()
 	{
 		WWW.root = AdServer;
 		Load ("Splash");
@@ -208,6 +208,17 @@ public class MenuTests : Game
 			Assert.Equal (visit == 4, Find<Canvas> ("canvas_Ads").enabled);
 			Assert.Equal (visit != 4, HeyzapAds.Calls.Contains ("Interstitial shown"));
 		}
+		Call ("AdController", "OnCloseBigAd");
+		Call ("AdController", "OnCloseBigAd");
+		for (int select = 1; select <= 3; select++) {
+			Call ("Menu", "OnClickSelect");
+			Wait (2);
+			Assert.False (Find<Canvas> ("canvas_Ads").enabled);
+		}
+		Assert.Equal (new [] { "rewardedVideo" }, UnityEngine.Advertisements.Advertisement.Shown);
+		Call ("Menu", "OnClickSelect");
+		Wait (0.04f);
+		Assert.True (Find<Canvas> ("canvas_Ads").enabled);
 	}
 
 	[Fact]
