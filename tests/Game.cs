@@ -37,6 +37,13 @@ public abstract class Game
 	protected static void Load (string scene) => Host.Load (scene);
 	protected static void Wait (float seconds) => Host.Wait (seconds);
 	protected static void Click (float x, float y) => Program.Run (new [] { "click", x + "", y + "" });
+	/// <summary>Clicks where the object is seen on screen.</summary>
+	protected static void ClickAt (GameObject g)
+	{
+		Vector3 p = Camera.main.WorldToScreenPoint (g.transform.position);
+		Click (p.x, p.y);
+	}
+
 	protected static void Key (string key) => Program.Run (new [] { "key", key });
 	protected static void Call (string obj, string method, string arg = null) =>
 		Program.Run (arg == null ? new [] { "call", obj, method } : new [] { "call", obj, method, arg });

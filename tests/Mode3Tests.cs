@@ -10,12 +10,6 @@ public class Mode3Tests : Game
 	static Mode3Mananger Manager => Object.FindObjectOfType<Mode3Mananger> ();
 	static int Point (GameObject placed) => (int)System.Math.Round ((placed.transform.position.x + 7) / 2);
 
-	static void ThrowAt (GameObject target)
-	{
-		Vector3 screen = Camera.main.WorldToScreenPoint (target.transform.position);
-		Click (screen.x, 400);
-	}
-
 	static void ClickOn (string gui)
 	{
 		Rect r = Find<GUITexture> (gui).GetScreenRect ();
@@ -85,7 +79,7 @@ public class Mode3Tests : Game
 		Wait (3);
 		GameObject bomb = Placed ("Bomb").First ();
 		Assert.False (Find ("LevelFail").activeSelf);
-		ThrowAt (bomb);
+		ClickAt (bomb);
 		Wait (0.6f);
 		Assert.True (Find ("LevelFail").activeSelf);
 		Assert.True (Manager.stopStoning);

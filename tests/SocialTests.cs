@@ -6,12 +6,6 @@ using Xunit;
 
 public class SocialTests : Game
 {
-	static void ClickAt (GameObject g)
-	{
-		Vector3 p = Camera.main.WorldToScreenPoint (g.transform.position);
-		Click (p.x, p.y);
-	}
-
 	[Fact]
 	public void GameServicesSignInFiveSecondsAfterStart ()
 	{
