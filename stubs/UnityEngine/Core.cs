@@ -102,12 +102,14 @@ namespace UnityEngine
 		public T GetComponent<T> () => components.OfType<T> ().FirstOrDefault (c => (c as Object));
 		public Component GetComponent (Type type) => components.FirstOrDefault (c => c && type.IsInstanceOfType (c));
 		public Component GetComponent (string type) => components.FirstOrDefault (c => c && c.GetType ().Name == type);
+		/// <summary>Searches this object and its children, active ones only.</summary>
 		public T GetComponentInChildren<T> ()
 		{
+			if (!activeInHierarchy) return default;
 			T own = GetComponent<T> ();
 			if (own as Object) return own;
 			foreach (Transform child in transform) {
-				T found = child.gameObject.activeInHierarchy ? child.gameObject.GetComponentInChildren<T> () : default;
+				T found = child.gameObject.GetComponentInChildren<T> ();
 				if (found as Object) return found;
 			}
 			return default;

@@ -44,7 +44,6 @@ namespace UnityEngine
 		}
 		public void SetColor (string property, Color color) => values [property] = color;
 		public void SetFloat (string property, float value) => values [property] = value;
-		public Color GetColor (string property) => values.TryGetValue (property, out object v) ? (Color)v : default;
 		public float GetFloat (string property) => values.TryGetValue (property, out object v) ? (float)v : 0;
 	}
 
@@ -96,8 +95,7 @@ namespace UnityEngine
 	public class Sprite : Object
 	{
 		public Texture2D texture { get; private set; }
-		public Rect rect { get; private set; }
-		public static Sprite Create (Texture2D texture, Rect rect, Vector2 pivot) => new Sprite { texture = texture, rect = rect, name = texture.name };
+		public static Sprite Create (Texture2D texture, Rect rect, Vector2 pivot) => new Sprite { texture = texture, name = texture.name };
 	}
 
 	/// <summary>A picture placed in viewport coordinates by its transform, offset by pixelInset.</summary>
@@ -131,7 +129,7 @@ namespace UnityEngine
 		internal override void Cloned () => ints = new Dictionary<string, int> (ints);
 	}
 
-	public enum AudioRolloffMode { Logarithmic, Linear, Custom }
+	public enum AudioRolloffMode { Logarithmic }
 
 	public class AudioClip : Object
 	{

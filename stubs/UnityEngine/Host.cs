@@ -319,7 +319,7 @@ namespace UnityEngine
 		public static float fixedDeltaTime { get; set; } = Host.FrameTime;
 	}
 
-	public enum KeyCode { None, Escape, Space, Return }
+	public enum KeyCode { None, Escape }
 
 	public static class Input
 	{
@@ -338,9 +338,6 @@ namespace UnityEngine
 			events.Enqueue (() => { mousePosition = new Vector3 (x, y, 0); mouseDown = true; });
 			events.Enqueue (() => mouseUp = true);
 		}
-
-		/// <summary>Host side: moves the pointer with no button.</summary>
-		public static void MoveMouse (float x, float y) => events.Enqueue (() => mousePosition = new Vector3 (x, y, 0));
 
 		/// <summary>Host side: presses a key, releases it a frame later.</summary>
 		public static void PressKey (KeyCode key)
@@ -396,7 +393,6 @@ namespace UnityEngine
 		public static void SetInt (string key, int value) => values [key] = value;
 		public static string GetString (string key, string defaultValue = "") => values.TryGetValue (key, out object v) && v is string s ? s : defaultValue;
 		public static void SetString (string key, string value) => values [key] = value;
-		public static bool HasKey (string key) => values.ContainsKey (key);
 		public static void DeleteAll () => values.Clear ();
 	}
 
