@@ -104,17 +104,17 @@ namespace UnityEngine
 				if (b && b.isActiveAndEnabled) Call (b, "Update", null);
 			foreach (Coroutine c in coroutines.ToArray ()) Resume (c);
 			coroutines.RemoveAll (c => c.done);
-			foreach (var inv in invokes.Where (i => i.at <= Time.time + 1e-4f).ToArray ()) {
+			foreach (var inv in invokes.Where (i => Due (i.at)).ToArray ()) {
 				invokes.Remove (inv);
 				if (!inv.owner) continue;
 				if (inv.repeat >= 0) invokes.Add ((inv.owner, inv.method, inv.at + Math.Max (inv.repeat, FrameTime), inv.repeat));
 				Call (inv.owner, inv.method, null);
 			}
-			foreach (var later in laters.Where (l => l.at <= Time.time + 1e-4f).ToArray ()) {
+			foreach (var later in laters.Where (l => Due (l.at)).ToArray ()) {
 				laters.Remove (later);
 				later.action ();
 			}
-			foreach (var d in destroys.Where (d => d.at <= Time.time + 1e-4f).ToArray ()) {
+			foreach (var d in destroys.Where (d => Due (d.at)).ToArray ()) {
 				destroys.Remove (d);
 				if (!d.obj) continue;
 				if (d.obj is GameObject g) Remove (g);
@@ -129,6 +129,9 @@ namespace UnityEngine
 
 		/// <summary>Host side: every object in the scene, active or not.</summary>
 		public static IEnumerable<GameObject> All => objects.Where (g => g.alive).ToArray ();
+
+		/// <summary>Whether a time has come, allowing for the float error of summed frame times.</summary>
+		static bool Due (float at) => at <= Time.time + 1e-4f;
 
 		internal static IEnumerable<GameObject> Active () => objects.Where (g => g.alive && g.activeInHierarchy).ToArray ();
 
@@ -201,7 +204,7 @@ namespace UnityEngine
 			if (c.done) return;
 			if (!c.owner || !c.owner.gameObject.activeInHierarchy) { c.done = true; return; }
 			bool ready = c.waitingFor switch {
-				WaitForSeconds _ => Time.time + 1e-4f >= c.resumeAt,
+				WaitForSeconds _ => Due (c.resumeAt),
 				Coroutine other => other.done,
 				WWW www => www.isDone,
 				_ => frame > c.frame,

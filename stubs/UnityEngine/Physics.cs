@@ -46,16 +46,16 @@ namespace UnityEngine
 		}
 	}
 
-	public class Collider : Component
+	public abstract class Collider : Component
 	{
 		/// <summary>A ray starting this close to a surface counts as starting inside.</summary>
 		internal const float Skin = 1e-3f;
 		public bool isTrigger;
 		public bool enabled { get; set; } = true;
-		internal virtual bool Contains (Vector3 p) => false;
-		internal virtual bool Hit (Ray ray, out float distance, out Vector3 normal) { distance = 0; normal = default; return false; }
-		internal virtual bool Overlaps (Vector3 center, float radius) => false;
-		internal virtual (Vector3 min, Vector3 max) Bounds => default;
+		internal abstract bool Contains (Vector3 p);
+		internal abstract bool Hit (Ray ray, out float distance, out Vector3 normal);
+		internal abstract bool Overlaps (Vector3 center, float radius);
+		internal abstract (Vector3 min, Vector3 max) Bounds { get; }
 	}
 
 	public class SphereCollider : Collider
