@@ -3,6 +3,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -16,7 +17,9 @@ public static class Program
 		string line;
 		while ((line = Console.ReadLine ()) != null) {
 			string[] word = line.Split (' ', StringSplitOptions.RemoveEmptyEntries);
-			if (word.Length > 0) Console.WriteLine ("> " + line.Trim () + "\n" + Run (word));
+			if (word.Length == 0) continue;
+			Console.WriteLine ("> " + line.Trim ());
+			Console.WriteLine (Run (word));
 		}
 	}
 
@@ -61,6 +64,9 @@ public static class Program
 		if (g.GetComponent<Image> ()) shown += " image " + g.GetComponent<Image> ().sprite + " fill " + g.GetComponent<Image> ().fillAmount;
 		if (g.GetComponent<GUITexture> ()) shown += " rect " + g.GetComponent<GUITexture> ().GetScreenRect ();
 		if (g.GetComponent<Animator> ()) shown += " Index " + g.GetComponent<Animator> ().GetInteger ("Index");
+		// A target's hit count, as the editor's debug inspector shows it.
+		foreach (Component target in new Component[] { g.GetComponent<TargetController> (), g.GetComponent<TargetController2> () })
+			if (target) shown += " hits " + target.GetType ().GetField ("hits", BindingFlags.NonPublic | BindingFlags.Instance).GetValue (target);
 		return shown;
 	}
 

@@ -75,7 +75,7 @@ public static class Scenes
 
 	static Camera MainCamera (Vector3 position, Vector3 angles)
 	{
-		Camera cam = Make<Camera> ("Main Camera");
+		Camera cam = Make<Camera> ("MainCamera");
 		cam.tag = "MainCamera";
 		cam.transform.position = position;
 		cam.transform.eulerAngles = angles;
@@ -343,8 +343,10 @@ public static class Scenes
 			Make (parent);
 
 		Target<TargetController> ("TargetController", new Vector3 (0, 1.5f, 30));
-		TargetController2 left = Target<TargetController2> ("TargetController2", new Vector3 (-6, 1.5f, 30));
-		left.OtherToActive = Target<TargetController2> ("OtherToActive", new Vector3 (6, 1.5f, 30));
+		TargetController2 left = Target<TargetController2> ("TargetController2", new Vector3 (-9, 1.5f, 12));
+		left.OtherToActive = Target<TargetController2> ("OtherToActive", new Vector3 (9, 1.5f, 12));
+		left.OtherToActive.OtherToActive = left;
+		left.OtherToActive.shouldbeRotateFirst = true;
 		Make<range_mode.GameManager> ("GameManager");
 	}
 

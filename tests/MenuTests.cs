@@ -37,22 +37,22 @@ public class MenuTests : Game
 	{
 		OpenMenu ();
 		Call ("Menu", "PlayAtMenu");
-		Assert.Equal (1, Index ("Main Camera"));
+		Assert.Equal (1, Index ("MainCamera"));
 		Wait (0.8f);
 		Assert.Equal (227, Y ("SelectionTopButtons"));
 		Wait (2.5f);
 		Assert.Equal (0, Y ("SelectionTopButtons"));
 		Call ("Menu", "BackAtLS");
-		Assert.Equal (0, Index ("Main Camera"));
+		Assert.Equal (0, Index ("MainCamera"));
 		Wait (2);
 		Assert.Equal (227, Y ("SelectionTopButtons"));
 		Call ("Menu", "SettingIn");
-		Assert.Equal (2, Index ("Main Camera"));
+		Assert.Equal (2, Index ("MainCamera"));
 		Wait (5.1f);
 		Assert.Equal (0, Y ("settingTopButtons"));
 		Call ("Menu", "BackAtSetIn");
 		Call ("Menu", "StoreIn");
-		Assert.Equal (3, Index ("Main Camera"));
+		Assert.Equal (3, Index ("MainCamera"));
 		Wait (5.1f);
 		Assert.Equal (0, Y ("storeRight"));
 		Assert.Equal (227, Y ("settingTopButtons"));
@@ -76,7 +76,7 @@ public class MenuTests : Game
 		Assert.False (Find ("lockObj").activeSelf);
 		Call ("Menu", "OnClickSelect");
 		Assert.Equal (14, PlayerPrefs.GetInt ("Level"));
-		Assert.Equal (4, Index ("Main Camera"));
+		Assert.Equal (4, Index ("MainCamera"));
 	}
 
 	[Fact]
@@ -84,6 +84,8 @@ public class MenuTests : Game
 	{
 		OpenMenu ();
 		Call ("Menu", "OnClickSelect");
+		Call ("MainCamera", "SayToEnableGunCam");
+		Assert.True (Find ("gunCam").activeSelf);
 		Call ("Menu", "OnNextGun");
 		Assert.True (Find ("gun2").activeSelf);
 		Assert.True (Find ("price2").activeSelf);
@@ -102,6 +104,8 @@ public class MenuTests : Game
 		Call ("Menu", "OnGunSelectionBack");
 		Assert.True (Find ("gun0").activeSelf);
 		Assert.False (Find ("gun2").activeSelf);
+		Call ("MainCamera", "SayToDisableGunCam");
+		Assert.False (Find ("gunCam").activeSelf);
 	}
 
 	[Fact]
@@ -184,7 +188,7 @@ public class MenuTests : Game
 		Call ("Menu", "OnLead");
 		Call ("Menu", "OnAch");
 		Wait (0.1f);
-		Assert.True (Logged ("Facebook: share"));
+		Assert.True (Logged ("Shared on Facebook"));
 		Assert.True (Logged ("OpenURL https://play.google.com/store/apps/developer?id=ExampleStudio"));
 		Assert.True (Logged ("Social: leaderboard shown"));
 		Assert.True (Logged ("Social: achievements shown"));

@@ -45,7 +45,7 @@ public class ShootingTests : Game
 	}
 
 	[Fact]
-	public void AClickLaunchesEachProjectileAtTheCentreOnceItsFirstScanIsClear ()
+	public void AClickEjectsACartridgeAndLaunchesEachProjectileOnceItsFirstScanIsClear ()
 	{
 		ClearLineOfFire ();
 		Shot.projectilesPerShot = 3;
@@ -53,6 +53,9 @@ public class ShootingTests : Game
 		Shot.simulateBulletDrop = false;
 		Click (640, 400);
 		Assert.Equal (3, Bullets.Length);
+		Transform cartridge = Find ("_ExplCartridges").transform.Cast<Transform> ().Single (c => c.position.y > -100);
+		Assert.True (Vector3.Distance (cartridge.position, Find ("Object_Gun").transform.position) < 0.2f);
+		Assert.True (cartridge.GetComponent<Rigidbody> ().velocity.x > 0);
 		Assert.All (Bullets, b => Assert.True (b.GetComponent<Rigidbody> ().velocity.magnitude < 0.5f));
 		Wait (0.02f);
 		foreach (GameObject b in Bullets) {
@@ -164,15 +167,28 @@ public class ShootingTests : Game
 		Assert.Equal (1, Index ("TargetController"));
 		Wait (1);
 		Assert.Equal (0, Index ("TargetController"));
+	}
 
-		Find<TargetController2> ("TargetController2").maxHit = 0;
-		Find<Animator> ("OtherToActive").SetInteger ("Index", 1);
-		Find<Detonation_Type_Projectile> ("TargetController2").hit = true;
-		Wait (0.1f);
+	[Fact]
+	public void AClickOnALinkedTargetHitsItAndEachHitBringsItsPartnerIn ()
+	{
+		Shot.projectileBouncePercentage = 0;
+		Assert.Equal (1, Index ("OtherToActive"));
+		ClickAt (Find ("TargetController2"));
+		Wait (0.6f);
 		Assert.Equal (0, Index ("OtherToActive"));
+		Assert.Contains (Find ("TargetController2").transform.Cast<Transform> (), t => t.name == "BulletHole(Clone)");
+		Assert.Empty (Find ("TargetController").transform.Cast<Transform> ());
+		for (int i = 0; i < 5; i++) {
+			ClickAt (Find ("TargetController2"));
+			Wait (0.6f);
+		}
 		Assert.Equal (1, Index ("TargetController2"));
 		Wait (5);
 		Assert.Equal (1, Index ("TargetController2"));
+		ClickAt (Find ("OtherToActive"));
+		Wait (0.6f);
+		Assert.Equal (0, Index ("TargetController2"));
 	}
 
 	[Fact]

@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// The gun. A left click fires its projectile prefab from the gun's position and rotation, as many
-/// copies as the projectile's projectilesPerShot.
+/// copies as the projectile's projectilesPerShot, and ejects one cartridge to the gun's side.
 /// </summary>
 [System.Serializable]
 public class Object_Gun : MonoBehaviour
@@ -21,5 +21,6 @@ public class Object_Gun : MonoBehaviour
 		for (int i = 0; i < projectile.projectilesPerShot; i++){
 			Instantiate(projectileObject, transform.position, transform.rotation);
 		}
+		((Explosion_Controller)GameObject.Find("EXPLOSION_Module").GetComponent(typeof(Explosion_Controller))).AddCartridge(transform.position, transform.right);
 	}
 }

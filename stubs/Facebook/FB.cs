@@ -1,6 +1,6 @@
 // Stand-in for the Facebook SDK (sign-in and sharing), called by JFacebook only. It logs each call
 // and answers its callback on a later frame: initialising and signing in succeed, and a share is
-// posted once signed in.
+// posted once initialised (the share dialog needs no sign-in).
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -30,7 +30,7 @@ namespace Facebook.Unity
 		public static void ShareLink (Action callback)
 		{
 			Debug.Log ("Facebook: share");
-			Host.Later (Host.FrameTime, () => { Shared = IsLoggedIn; callback (); });
+			Host.Later (Host.FrameTime, () => { Shared = IsInitialized; callback (); });
 		}
 
 		/// <summary>Host side: signs out and forgets.</summary>
