@@ -155,9 +155,10 @@ namespace UnityEngine
 
 		public static void IgnoreLayerCollision (int layer1, int layer2, bool ignore)
 		{
-			var key = (Math.Min (layer1, layer2), Math.Max (layer1, layer2));
-			if (ignore) ignoredLayers.Add (key); else ignoredLayers.Remove (key);
+			if (ignore) ignoredLayers.Add (LayerPair (layer1, layer2)); else ignoredLayers.Remove (LayerPair (layer1, layer2));
 		}
+
+		static (int, int) LayerPair (int layer1, int layer2) => (Math.Min (layer1, layer2), Math.Max (layer1, layer2));
 
 		internal static void Clear ()
 		{
@@ -203,7 +204,7 @@ namespace UnityEngine
 			foreach (Rigidbody body in bodies)
 				foreach (Collider a in body.gameObject.components.OfType<Collider> ().Where (c => c && c.enabled))
 					foreach (Collider b in colliders) {
-						if (b.gameObject == a.gameObject || ignoredLayers.Contains ((Math.Min (a.gameObject.layer, b.gameObject.layer), Math.Max (a.gameObject.layer, b.gameObject.layer))))
+						if (b.gameObject == a.gameObject || ignoredLayers.Contains (LayerPair (a.gameObject.layer, b.gameObject.layer)))
 							continue;
 						var (amin, amax) = a.Bounds;
 						var (bmin, bmax) = b.Bounds;
