@@ -15,6 +15,7 @@ public class ShootingTests : Game
 	static Object_Projectile Shot => Object.FindObjectOfType<Object_Gun> ().projectileObject.GetComponent<Object_Projectile> ();
 	static GameObject[] Named (string name) => Host.All.Where (g => g.name == name).ToArray ();
 	static GameObject[] Bullets => Named ("Bullet(Clone)");
+	static Transform[] Holes (string target) => Find (target).transform.Cast<Transform> ().Where (t => t.name == "BulletHole(Clone)").ToArray ();
 	static float Angle (Vector3 a, Vector3 b) => (float)System.Math.Acos (Mathf.Clamp (Vector3.Dot (a.normalized, b.normalized), -1, 1)) * Mathf.Rad2Deg;
 	static AudioSource SoundSlot (int i) => Named ("ExplosionSound(Clone)") [i].GetComponent<AudioSource> ();
 
@@ -113,7 +114,7 @@ public class ShootingTests : Game
 		Assert.Equal (29.9f, bullet.transform.position.z, 3);
 		Assert.True (bullet.GetComponent<Explosion_Object> ().hasDetonated);
 		Assert.False (bullet.GetComponent<TrailRenderer> ().enabled);
-		Transform label = target.transform.Cast<Transform> ().Single (t => t.name == "BulletHole(Clone)");
+		Transform label = Holes ("TargetController").Single ();
 		Assert.Equal (29.88f, label.position.z, 3);
 		Assert.Same (target.transform, label.GetComponent<Object_Label> ().labelParent);
 		Wait (0.1f);
@@ -150,7 +151,7 @@ public class ShootingTests : Game
 		Click (640, 400);
 		Wait (0.6f);
 		Assert.Equal (0, Index ("TargetController"));
-		Assert.DoesNotContain (Find ("TargetController").transform.Cast<Transform> (), t => t.name == "BulletHole(Clone)");
+		Assert.Empty (Holes ("TargetController"));
 	}
 
 	[Fact]
@@ -177,7 +178,7 @@ public class ShootingTests : Game
 		ClickAt (Find ("TargetController2"));
 		Wait (0.6f);
 		Assert.Equal (0, Index ("OtherToActive"));
-		Assert.Contains (Find ("TargetController2").transform.Cast<Transform> (), t => t.name == "BulletHole(Clone)");
+		Assert.NotEmpty (Holes ("TargetController2"));
 		Assert.Empty (Find ("TargetController").transform.Cast<Transform> ());
 		for (int i = 0; i < 5; i++) {
 			ClickAt (Find ("TargetController2"));
