@@ -134,7 +134,7 @@ public class AdsTests : Game
 		Image picture = SmallAd2017.instance.adPic;
 		Sprite[] seen = Enumerable.Range (0, 6).Select (_ => { SmallAd2017.instance.Close (); return picture.sprite; }).ToArray ();
 		Assert.Contains (seen, s => s != more.moreGameSprite [1]);
-		Assert.All (seen, s => Assert.Contains (s, more.moreGameSprite.Skip (1).Take (3)));
+		Assert.All (seen, s => Assert.Contains (s, more.moreGameSprite.Skip (1)));
 		picture.GetComponent<Button> ().onClick.Invoke ();
 		int shown = Array.IndexOf (more.moreGameSprite, picture.sprite);
 		Assert.True (Logged ("OpenURL " + more.moreGamesList [shown - 1].marketUrl));
@@ -153,13 +153,17 @@ public class AdsTests : Game
 		Assert.Equal (0, Count ("Banner shown top"));
 	}
 
-	[Fact]
-	public void TheExitPageShowsWhenItsPictureIsReady ()
+	[Theory]
+	[InlineData ("Exit", true)]
+	[InlineData ("Missing", false)]
+	public void TheExitPageShowsWhenItsPictureIsReady (string picture, bool shows)
 	{
-		OpenMenu ();
+		OpenMenu (Server (("appextraname=\"Exit\"", "appextraname=\"" + picture + "\"")));
 		Handler.ShowExitPage ();
-		Assert.True (Find ("adsExitPage").activeSelf && Handler.canvas_Ads.enabled && Handler.isShowing);
-		Assert.False (Find ("bigAd").activeSelf);
+		Assert.Equal (shows, Find ("adsExitPage").activeSelf && Handler.canvas_Ads.enabled && Handler.isShowing);
+		Assert.Equal (!shows, Find ("bigAd").activeSelf);
+		Assert.True (MoreGame2017.instance.isMoreGameReady);
+		Assert.Empty (Errors);
 	}
 
 	static T Legacy<T> (bool clickable = true) where T : MonoBehaviour
@@ -215,10 +219,16 @@ public class AdsTests : Game
 		Assert.Equal (1, Count ("Incentivized shown post-level"));
 		Wait (1.1f);
 		Assert.Equal (270, PlayerPrefs.GetInt ("Money"));
+		Call ("Menu", "WatchVideoToGet20Coins");
+		Wait (1.1f);
+		Assert.Equal (1, Count ("Incentivized shown post-level"));
+		Assert.Equal (new [] { "rewardedVideo" }, Advertisement.Shown);
+		Assert.Equal (290, PlayerPrefs.GetInt ("Money"));
+		JHeyZap.instance.FetchAd ();
 		JHeyZap.instance.ShowVideoAd ();
 		Wait (1.1f);
 		Assert.Equal (2, Count ("Incentivized shown post-level"));
-		Assert.Equal (270, PlayerPrefs.GetInt ("Money"));
+		Assert.Equal (290, PlayerPrefs.GetInt ("Money"));
 		Key ("Escape");
 		Assert.Equal (1, Count ("Back pressed"));
 

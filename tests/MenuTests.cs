@@ -230,9 +230,12 @@ public class MenuTests : Game
 	{
 		OpenMenu ();
 		PlayerPrefs.SetInt ("GameDay", 3);
+		PlayerPrefs.SetString ("IsGunUnLock3", "true");
+		PlayerPrefs.SetString ("IsGunUnLock4", "true");
 		Wait (1);
 		DailyRewardSP[] days = Host.All.Where (g => g.name == "subPanel(Clone)").Select (g => g.GetComponent<DailyRewardSP> ()).ToArray ();
 		Assert.Equal (30, days.Length);
+		Assert.Equal (new [] { "1400", "2100" }, new [] { days [13].volumeTxt.text, days [20].volumeTxt.text });
 		Assert.Equal (new [] { true, true, false, false }, days.Take (4).Select (d => d.claimedObj.activeSelf));
 		Assert.Equal (new [] { false, false, true, false }, days.Take (4).Select (d => d.anim.enabled));
 		Assert.Equal (new [] { false, false, false, true }, days.Take (4).Select (d => d.unClaimedObj.activeSelf));

@@ -40,6 +40,12 @@ public class RangeTests : Game
 		Assert.Equal (0, Find ("stage1Anim").transform.localPosition.x, 3);
 		Assert.Equal (0, Find ("bottomPanel").transform.localPosition.y, 3);
 		Assert.True (Find ("bigAd").activeSelf);
+		Call ("AdController", "OnCloseBigAd");
+		Call ("AdController", "OnCloseBigAd");
+		Key ("Escape");
+		Tap ("OnTapToPlay");
+		Wait (0.6f);
+		Assert.False (Find ("bigAd").activeSelf);
 	}
 
 	[Fact]

@@ -94,7 +94,7 @@ public class BigAdHandler : MonoBehaviour
 
 	void TakeRandomId()
 	{
-		switch (Random.Range (1, 8)) {
+		switch (Random.Range (1, 9)) {
 		case 1:
 			{
 				appId1 = node1.Attributes.GetNamedItem ("appId1").Value;

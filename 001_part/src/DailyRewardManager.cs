@@ -76,7 +76,7 @@ public class DailyReward : MonoBehaviour
                 {
                     if (PlayerPrefs.GetString(rewardsDetails[subCurrentDay].prefValue) == "true")
                     {
-                        rewardsDetails[subCurrentDay] = defaultRewardDetail;
+                        rewardsDetails[subCurrentDay] = new DailyRewardVolume { prefValue = defaultRewardDetail.prefValue, currentNType = defaultRewardDetail.currentNType, rewardAction = defaultRewardDetail.rewardAction };
                         rewardsDetails[subCurrentDay].volume = (((int.Parse(defaultRewardDetail.volume)) * subCurrentDay)) + "";
                     }
                 }
@@ -116,7 +116,7 @@ public class DailyReward : MonoBehaviour
         int val = GetDay() / 4;
         if (GetDay() % 4 == 0)
         {
-            val = GetDay() / 5;
+            val = GetDay() / 4 - 1;
         }
         return val;
     }

@@ -70,6 +70,7 @@ public class JAdsHandler : MonoBehaviour
         canvas_Ads.enabled = true;
         camera_Ads.SetActive(true);
         isShowing = true;
+        CancelInvoke("ResetIsShowing");
     }
 
     void HideBanner()
@@ -95,6 +96,7 @@ public class JAdsHandler : MonoBehaviour
         canvas_Ads.enabled = true;
         camera_Ads.SetActive(true);
         isShowing = true;
+        CancelInvoke("ResetIsShowing");
     }
 
     public void HideAll()
@@ -156,6 +158,7 @@ public class JAdsHandler : MonoBehaviour
         canvas_Ads.enabled = true;
         camera_Ads.SetActive(true);
         isShowing = true;
+        CancelInvoke("ResetIsShowing");
     }
 
     public void ShowCBannerAds()

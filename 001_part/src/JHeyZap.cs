@@ -105,6 +105,7 @@ public class JHeyZap : MonoBehaviour
 			return;
 
 		HZInterstitialAd.Fetch("post-level");
+		HZIncentivizedAd.Fetch("post-level");
 	}
 
 
@@ -125,9 +126,7 @@ public class JHeyZap : MonoBehaviour
 			return;
 		}
 
-		// Availability is checked on the interstitial "post-level" tag, but an incentivized ad
-		// with that tag is shown.
-		if (HZInterstitialAd.IsAvailable ("post-level")) {
+		if (HZIncentivizedAd.IsAvailable ("post-level")) {
 			
 			HZIncentivizedShowOptions options = new HZIncentivizedShowOptions ();
 			options.Tag = "post-level";
@@ -145,7 +144,7 @@ public class JHeyZap : MonoBehaviour
 			return;
 		}
 
-		if (HZInterstitialAd.IsAvailable ("post-level")) {
+		if (HZIncentivizedAd.IsAvailable ("post-level")) {
 
 			HZIncentivizedShowOptions options = new HZIncentivizedShowOptions ();
 			options.Tag = "post-level";

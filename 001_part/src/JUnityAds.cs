@@ -106,6 +106,7 @@ public class JUnityAds : MonoBehaviour {
             {
                 range_mode.GameManager.instance.VideoCallBack();
             }
+            isRewarded = false;
 		}
 	}
 }

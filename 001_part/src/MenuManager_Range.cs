@@ -159,7 +159,7 @@ public class MenuManager_Range : MonoBehaviour
 		mainChar.GetComponent<Animator> ().SetInteger ("Index", 0);
 		iTween.MoveTo (bottomPanel.gameObject, iTween.Hash ("y", -203.97f, "islocal", true, "time", 0.35f, "delay", 0.1f, "easetype", "linear"));
 		iTween.MoveTo (middlePanel.gameObject, iTween.Hash ("x", 444f, "islocal", true, "time", 0.35f, "delay", 0.1f, "easetype", "linear"));
-		iTween.MoveTo (nextBtn.gameObject, iTween.Hash ("x", 0f, "islocal", true, "time", 0.25f, "delay", 0.1f, "easetype", "linear"));
+		iTween.MoveTo (nextBtn.gameObject, iTween.Hash ("x", 500f, "islocal", true, "time", 0.25f, "delay", 0.1f, "easetype", "linear"));
 	}
 
 	public void OnTapToPlay ()
@@ -196,11 +196,12 @@ public class MenuManager_Range : MonoBehaviour
 
 	void ShowAdSpecial ()
 	{
-		// While the counter is 0 or at least 3, a big ad is queued and the counter resets.
+		// While the counter is 0 or at least 3, a big ad is queued and the counter restarts at 1.
 		// Otherwise a short-delay "levelsel" ad is shown and the counter goes up.
 		if (specialAdsCount == 0 || specialAdsCount >= 3) {
 			Invoke ("ShowCBigAds", 0.35f);
 			specialAdsCount = 0;
+			specialAdsCount++;
 			// This hides the banner that OnTapToPlay has just shown, so it does not sit over the
 			// big ad.
 			HideBanner ();

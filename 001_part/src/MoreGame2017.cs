@@ -135,7 +135,7 @@ public class MoreGame2017 : MonoBehaviour
 
 	void SetFeaturePic()
 	{
-		if (featureTexture)
+		if (featureTexture && featureTexture.texture)
 		{
 			isFeaturePicReady = true;
 
@@ -151,7 +151,7 @@ public class MoreGame2017 : MonoBehaviour
 
 	void SetExitPic()
 	{
-		if (exitTexture)
+		if (exitTexture && exitTexture.texture)
 		{
 			isExitPicReady = true;
 

@@ -61,7 +61,7 @@ public class SmallAd2017 : MonoBehaviour
 			return;
 		}
 
-		int newPic = Random.Range(1, currentMoreGameCount);
+		int newPic = Random.Range(1, currentMoreGameCount + 1);
 
 		if(MoreGame2017.instance.moreGameSprite[newPic] == null)
 		{

@@ -37,6 +37,7 @@ public class SmallAdsHandler : MonoBehaviour {
 		
 		WWW www = new WWW(url);
         yield return www;
+        StartCoroutine(ResetAds());
 		
 		if(www.error == null)
 		{
@@ -66,8 +67,6 @@ public class SmallAdsHandler : MonoBehaviour {
 				StartCoroutine(LoadTexture(smallBannerTexture, comImageLink + appId1 + "Banner.jpg"));
 			}	
 		}
-
-        StartCoroutine(ResetAds());
     }
 
 
@@ -83,6 +82,7 @@ public class SmallAdsHandler : MonoBehaviour {
 
         WWW www = new WWW(url);
         yield return www;
+        StartCoroutine(ResetAds());
 
         if (www.error == null)
         {
@@ -110,13 +110,11 @@ public class SmallAdsHandler : MonoBehaviour {
                 StartCoroutine(LoadTexture(smallBannerTexture, comImageLink + appId1 + "Banner.jpg"));
             }
         }
-
-        StartCoroutine(ResetAds());
     }
 	
 	void TakeRandomId()
 	{
-		int randomNumber = Random.Range(1, 8);
+		int randomNumber = Random.Range(1, 9);
 		
 		switch(randomNumber)
 		{

@@ -88,6 +88,11 @@ public class SubTimer : MonoBehaviour{
 				return (diff.Days) + " Days";
 			}
 			
+			if(diff.Hours > 0)
+			{
+				return string.Format("{0:00}:{1:00}:{2:00}", diff.Hours, diff.Minutes, diff.Seconds);
+			}
+			
 			return string.Format("{0:00}:{1:00}", diff.Minutes, diff.Seconds);
 		});
 		initialized = true;

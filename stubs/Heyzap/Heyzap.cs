@@ -1,6 +1,7 @@
 // Stand-in for the Heyzap ad SDK (namespace Heyzap), the members JHeyZap calls. No ads are shown:
-// each call is logged and recorded. Once started, a fetched interstitial tag is available; a
-// rewarded (incentivized) ad is "watched" for a second, then its listener hears it completed.
+// each call is logged and recorded. Once started, a fetched rewarded (incentivized) ad is available
+// until it is shown: it is "watched" for a second, then its listener hears it completed. An
+// unavailable one is not shown.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -38,7 +39,7 @@ namespace Heyzap
 		public static void Reset ()
 		{
 			started = HZIncentivizedAd.showing = false;
-			HZInterstitialAd.fetched.Clear ();
+			HZIncentivizedAd.fetched.Clear ();
 			HZIncentivizedAd.listener = null;
 			Calls.Clear ();
 		}
@@ -58,13 +59,7 @@ namespace Heyzap
 
 	public static class HZInterstitialAd
 	{
-		internal static readonly HashSet<string> fetched = new HashSet<string> ();
-		public static void Fetch (string tag)
-		{
-			if (HeyzapAds.started) fetched.Add (tag);
-			HeyzapAds.Record ("Fetch " + tag);
-		}
-		public static bool IsAvailable (string tag) => fetched.Contains (tag);
+		public static void Fetch (string tag) => HeyzapAds.Record ("Fetch " + tag);
 		public static void Show () => HeyzapAds.Record ("Interstitial shown");
 	}
 
@@ -79,11 +74,24 @@ namespace Heyzap
 		public delegate void AdDisplayListener (string adState, string adTag);
 		internal static AdDisplayListener listener;
 		internal static bool showing;
+		internal static readonly HashSet<string> fetched = new HashSet<string> ();
 
 		public static void SetDisplayListener (AdDisplayListener displayListener) => listener = displayListener;
 
+		public static void Fetch (string tag)
+		{
+			if (HeyzapAds.started) fetched.Add (tag);
+			HeyzapAds.Record ("Fetch incentivized " + tag);
+		}
+
+		public static bool IsAvailable (string tag) => fetched.Contains (tag);
+
 		public static void ShowWithOptions (HZIncentivizedShowOptions options)
 		{
+			if (!fetched.Remove (options.Tag)) {
+				HeyzapAds.Record ("Incentivized unavailable " + options.Tag);
+				return;
+			}
 			HeyzapAds.Record ("Incentivized shown " + options.Tag);
 			showing = true;
 			Host.Later (1, () => {

@@ -163,6 +163,7 @@ namespace UnityEngine
 		public Coroutine StartCoroutine (IEnumerator routine) => Host.StartCoroutine (this, routine);
 		public void Invoke (string methodName, float time) => Host.Invoke (this, methodName, time, -1);
 		public void InvokeRepeating (string methodName, float time, float repeatRate) => Host.Invoke (this, methodName, time, repeatRate);
+		public void CancelInvoke (string methodName) => Host.CancelInvoke (this, methodName);
 		public static void print (object message) => Debug.Log (message);
 	}
 

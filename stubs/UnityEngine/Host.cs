@@ -236,6 +236,7 @@ namespace UnityEngine
 		}
 
 		internal static void Invoke (MonoBehaviour owner, string method, float time, float repeat) => invokes.Add ((owner, method, Time.time + time, repeat));
+		internal static void CancelInvoke (MonoBehaviour owner, string method) => invokes.RemoveAll (i => i.owner == owner && i.method == method);
 
 		/// <summary>Sets public and [SerializeField] fields left null to what the engine's serialiser would give.</summary>
 		internal static void InitFields (Component c)
