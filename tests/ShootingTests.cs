@@ -21,11 +21,11 @@ public class ShootingTests : Game
 
 	static void ClearLineOfFire () => Find ("TargetController").SetActive (false);
 
-	static Explosion_Object Explosive (Vector3 position)
+	static Explosion_Object Explosive (Vector3 position, bool collider = true)
 	{
 		GameObject g = Scenes.Make ("Explosive");
 		g.transform.position = position;
-		g.AddComponent<SphereCollider> ();
+		if (collider) g.AddComponent<SphereCollider> ();
 		g.AddComponent<MeshRenderer> ();
 		Explosion_Object e = g.AddComponent<Explosion_Object> ();
 		e.explosiveRadius = 1;
@@ -34,14 +34,14 @@ public class ShootingTests : Game
 		return e;
 	}
 
-	static Rigidbody Body (Vector3 position, bool explosiveChild = false)
+	static Rigidbody Body (Vector3 position, bool explosiveChild = false, int parts = 1)
 	{
 		Rigidbody body = Scenes.Make<Rigidbody> ("Body");
 		body.useGravity = false;
 		body.transform.position = position;
 		body.gameObject.AddComponent<SphereCollider> ();
-		GameObject child = Scenes.Make ("Part", body.transform);
-		if (explosiveChild) child.AddComponent<Explosion_Object> ().ignore_physics = true;
+		for (int i = 0; i < parts; i++) Scenes.Make ("Part", body.transform);
+		if (explosiveChild) body.transform.Find ("Part").gameObject.AddComponent<Explosion_Object> ().ignore_physics = true;
 		return body;
 	}
 
@@ -81,6 +81,9 @@ public class ShootingTests : Game
 		float[] angles = Bullets.Select (b => Angle (b.transform.forward, Vector3.forward)).ToArray ();
 		Assert.All (angles, a => Assert.InRange (a, 0, 3.6f));
 		Assert.Contains (angles, a => a > 1);
+		Object.FindObjectOfType<Object_Gun> ().isTargeting = false;
+		Click (640, 400);
+		Assert.All (Bullets.Skip (20), b => Assert.InRange (Angle (b.transform.forward, Vector3.forward), 0, 3.6f));
 	}
 
 	[Theory]
@@ -128,6 +131,7 @@ public class ShootingTests : Game
 	public void TheBounceChanceIsTheBounceShareTimesTheTargetsHardness ()
 	{
 		Shot.projectileBouncePercentage = 1;
+		Shot.GetComponent<Explosion_Object> ().explosivePower = 0;
 		Find<Detonation_Type_Projectile> ("TargetController").targetHardness = 0;
 		Click (640, 400);
 		Wait (0.04f);
@@ -143,15 +147,18 @@ public class ShootingTests : Game
 	}
 
 	[Fact]
-	public void ATargetOnAnUndetectedLayerIsFlownPast ()
+	public void AnObjectOnAnUndetectedLayerIsFlownPastToTheTargetBehind ()
 	{
-		Find ("TargetController").layer = 8;
-		Find<TargetController> ("TargetController").maxHit = 0;
+		GameObject glass = Scenes.Make ("Glass");
+		glass.layer = 8;
+		glass.AddComponent<BoxCollider> ().size = new Vector3 (2, 2, 0.2f);
+		glass.transform.position = new Vector3 (0, 1.5f, 15);
+		Shot.projectileBouncePercentage = 0;
 		Shot.detectLayers = ~(1 << 8);
 		Click (640, 400);
 		Wait (0.6f);
-		Assert.Equal (0, Index ("TargetController"));
-		Assert.Empty (Holes ("TargetController"));
+		Assert.Empty (Holes ("Glass"));
+		Assert.Single (Holes ("TargetController"));
 	}
 
 	[Fact]
@@ -229,9 +236,13 @@ public class ShootingTests : Game
 		blast.gameObject.AddComponent<Light> ().enabled = false;
 		blast.customExplosionType = Scenes.Prefab ("Flash").transform;
 		Rigidbody near = Body (new Vector3 (0, 0, 13)), far = Body (new Vector3 (0, 0, 30)), explosive = Body (new Vector3 (0, 0, 17), true);
+		Rigidbody bare = Body (new Vector3 (0, 0, 7), false, 0), twin = Body (new Vector3 (3, 0, 10), false, 2);
+		Explosion_Object loose = Explosive (new Vector3 (0, 0, -50), false);
 		Wait (0.04f);
-		blast.detonate = true;
+		blast.detonate = loose.detonate = true;
 		Wait (0.02f);
+		Assert.Equal (near.velocity.magnitude, bare.velocity.magnitude, 3);
+		Assert.Equal (near.velocity.magnitude, twin.velocity.magnitude, 3);
 		Assert.True (blast.GetComponent<Light> ().enabled);
 		Assert.Equal (Find ("_ExplMiscEffects").transform, Find ("Flash(Clone)").transform.parent);
 		Assert.True (near.velocity.magnitude > far.velocity.magnitude && far.velocity.magnitude > 0);
@@ -244,7 +255,8 @@ public class ShootingTests : Game
 		Assert.Equal (1 - Vector3.Distance (Camera.main.transform.position, blast.transform.position) / 800, SoundSlot (0).volume, 3);
 		Assert.True (Object.FindObjectOfType<sfx_Camera_Shake> ().cameraShake > 1);
 		Wait (0.36f);
-		Assert.False (blast);
+		Assert.False (blast || loose);
+		Assert.Empty (Errors);
 	}
 
 	[Fact]
@@ -252,15 +264,20 @@ public class ShootingTests : Game
 	{
 		Explosion_Object late = Explosive (new Vector3 (0, 0, 60));
 		Explosion_Object survivor = Explosive (new Vector3 (0, 0, 80));
-		survivor.dieOnDetonation = false;
+		Explosion_Object slow = Explosive (new Vector3 (0, 0, 100));
+		Rigidbody primed = Body (new Vector3 (0, 0, 107), true);
+		survivor.dieOnDetonation = slow.dieOnDetonation = false;
 		survivor.isPassive = late.isPassive = true;
+		slow.explosiveRadius = 35;
+		slow.randomVariance = 1;
 		Wait (0.04f);
 		Controller.concurrentExplosions = 10;
-		late.detonate = true;
+		late.detonate = slow.detonate = true;
 		Wait (0.5f);
 		Assert.False (late.hasDetonated);
 		Wait (3);
 		Assert.True (late.hasDetonated);
+		Assert.Equal (800, primed.transform.Find ("Part").GetComponent<Explosion_Object> ().detonationFactor, 2);
 		Assert.Equal (0, Controller.concurrentExplosions);
 		survivor.detonate = true;
 		Wait (0.1f);
@@ -303,10 +320,11 @@ public class ShootingTests : Game
 		Assert.True (cartridge.GetComponent<Rigidbody> ().velocity.y > 0);
 		Assert.True (Vector3.Distance (cartridge.position, new Vector3 (1, 1, 1)) < 0.2f);
 
-		Transform placed = Controller.AddObject ("Shell", new Vector3 (5, 5, 5), Vector3.zero);
-		Assert.Equal (new Vector3 (5, 5, 5), placed.position);
-		Transform next = Controller.AddObject ("Debris", new Vector3 (6, 6, 6), Vector3.zero);
-		Assert.NotSame (placed, next);
+		Transform placed = Controller.AddObject ("Debris", new Vector3 (5, 5, 5), Vector3.zero);
+		Assert.Equal (("Debris(Clone)", new Vector3 (5, 5, 5)), (placed.name, placed.position));
+		Transform[] shells = Enumerable.Range (0, 10).Select (i => Controller.AddObject ("Shell", new Vector3 (i, 6, 6), Vector3.zero)).ToArray ();
+		Assert.All (shells, s => Assert.Equal ("Shell(Clone)", s.name));
+		Assert.Equal (10, shells.Distinct ().Count ());
 		Assert.Same (placed, Controller.AddObject ("Crate", new Vector3 (9, 9, 9), Vector3.zero));
 		Assert.Equal (new Vector3 (5, 5, 5), placed.position);
 
@@ -315,6 +333,11 @@ public class ShootingTests : Game
 		Assert.Equal (2, Controller.concurrentExplosions);
 		Wait (0.3f);
 		Assert.Equal (0, Controller.concurrentExplosions);
+
+		Find ("WIND_CALCULATOR").SetActive (false);
+		Object.Instantiate (Controller);
+		Wait (0.04f);
+		Assert.Equal (100, Find ("_ExplLabelEffects").transform.childCount);
 	}
 
 	[Fact]
@@ -331,6 +354,10 @@ public class ShootingTests : Game
 		Assert.Equal (5, particles.Length);
 		Assert.All (particles, p => Assert.Equal ((new Vector3 (3, 3, 3), tint, 2f, 3f), (p.position, p.color, p.size, p.startLifetime)));
 		Assert.Equal (0, Find<ParticleSystem> ("Sparks(Clone)").particleCount);
+		Find<ParticleSystem> ("Sparks(Clone)").startLifetime = 0.01f;
+		Controller.StartCoroutine (Controller.AddEffect ("Sparks", new Vector3 (3, 3, 3), Vector3.zero, 0, 5, 0, 0, tint, 2, 3, 0));
+		Wait (0.04f);
+		Assert.Empty (Errors);
 		Wait (1.1f);
 		smoke.GetParticles (particles);
 		Assert.All (particles, p => Assert.True (p.velocity.z > 0));
@@ -370,7 +397,7 @@ public class ShootingTests : Game
 		bullet.minimumSpeed = 1000;
 		sfx_Object_Sound hit = Sound (SoundActionType.collision, clank, new Vector3 (0, 1.5f, 5));
 		Wait (0.3f);
-		bullet.transform.position = new Vector3 (0, 1.5f, 50);
+		bullet.transform.position = new Vector3 (0, 1.5f, 10);
 		hit.SendMessage ("OnCollisionEnter", new Collision { relativeVelocity = new Vector3 (0, 0, 5) });
 		hit.SendMessage ("OnCollisionEnter", new Collision { relativeVelocity = new Vector3 (0, 0, 5) });
 		Wait (0.3f);

@@ -62,7 +62,8 @@ public class Explosion_Controller : UnityEngine.MonoBehaviour
         defaultAudioListenerObject = UnityEngine.Camera.main.gameObject;
         camObj = UnityEngine.Camera.main.gameObject;
         camShakeObj = (sfx_Camera_Shake)(camObj.GetComponent(typeof(sfx_Camera_Shake)));
-        windobj = (sfx_Object_Wind)(UnityEngine.GameObject.Find("WIND_CALCULATOR").GetComponent(typeof(sfx_Object_Wind)));
+        if ((UnityEngine.GameObject.Find("WIND_CALCULATOR") != null))
+            windobj = (sfx_Object_Wind)(UnityEngine.GameObject.Find("WIND_CALCULATOR").GetComponent(typeof(sfx_Object_Wind)));
         crtparentobj = UnityEngine.GameObject.Find("_ExplCartridges");
         lblparentobj = UnityEngine.GameObject.Find("_ExplLabelEffects");
         sndparentobj = UnityEngine.GameObject.Find("_ExplSoundEffects");
@@ -243,8 +244,10 @@ public class Explosion_Controller : UnityEngine.MonoBehaviour
             effectObjects[effectToAdd].GetComponent<UnityEngine.ParticleSystem>().GetParticles(particlelist);
             int i2;
             // The newest addRate particles are taken to be at the end of the array, and only those
-            // are moved to effectPos.
+            // are moved to effectPos; all of them when fewer are left.
             i2 = (pcount - addRate);
+            if ((i2 < 0))
+                i2 = 0;
             while ((i2 < pcount)) {
                 particlelist[i2].position = effectPos;
                 if ((effectRot != new UnityEngine.Vector3(0, 0, 0)))
@@ -276,7 +279,7 @@ public class Explosion_Controller : UnityEngine.MonoBehaviour
         sVol = 1f;
         if ((playSounds == true)) {
             if ((sndFile == null))
-                sfxToPlay = defaultExplosionSound[UnityEngine.Random.Range(0, (defaultExplosionSound.Length - 1))];
+                sfxToPlay = defaultExplosionSound[UnityEngine.Random.Range(0, defaultExplosionSound.Length)];
             else
                 sfxToPlay = sndFile;
             sVol = sndVelocity.x;
@@ -322,7 +325,7 @@ public class Explosion_Controller : UnityEngine.MonoBehaviour
                 ((UnityEngine.AudioSource)(sndObjects[currentSound].GetComponent(typeof(UnityEngine.AudioSource)))).Play();
             }
             currentSound = (currentSound + 1);
-            if ((currentSound >= (maxSounds - 1)))
+            if ((currentSound >= maxSounds))
                 currentSound = 0;
         }
         // The shake is applied even when playSounds is off or the sound was dropped.
@@ -379,7 +382,7 @@ public class Explosion_Controller : UnityEngine.MonoBehaviour
             }
         }
         currentLabel++;
-        if ((currentLabel >= (maxLabels - 1)))
+        if ((currentLabel >= maxLabels))
             currentLabel = 0;
     }
 
@@ -413,7 +416,7 @@ public class Explosion_Controller : UnityEngine.MonoBehaviour
         crtObjects[currentCartridge].GetComponent<UnityEngine.Rigidbody>().AddTorque((crtObjects[currentCartridge].transform.up * UnityEngine.Random.Range(200f, 600f)));
         crtObjects[currentCartridge].GetComponent<UnityEngine.Rigidbody>().AddForce((crtVel * UnityEngine.Random.Range(150f, 200f)));
         currentCartridge++;
-        if ((currentCartridge >= (maxCartridges - 1)))
+        if ((currentCartridge >= maxCartridges))
             currentCartridge = 0;
     }
 
@@ -443,22 +446,22 @@ public class Explosion_Controller : UnityEngine.MonoBehaviour
         if (foundObject) {
             testobj = currentObject;
             {
-                // Starting from the current slot, this checks up to maxObjects - 1 slots for an
-                // instance with a matching name. If none matches, the current slot is used anyway.
-                for (int attempt = 1; attempt < maxObjects; ++attempt) {
-                    if (((objObjects[testobj].transform).name == objName)) {
+                // Starting from the current slot, this checks every slot for an instance of the
+                // named entry. If none matches, the current slot is used anyway.
+                for (int attempt = 1; attempt <= maxObjects; ++attempt) {
+                    if (((objObjects[testobj].transform).name == (objName + "(Clone)"))) {
                         currentObject = testobj;
                         break;
                     }
                     testobj++;
-                    if ((testobj >= (maxObjects - 1)))
+                    if ((testobj >= maxObjects))
                         testobj = 0;
                 }
             }
             objObjects[currentObject].transform.position = objPos;
             loadedObj = currentObject;
             currentObject++;
-            if ((currentObject >= (maxObjects - 1)))
+            if ((currentObject >= maxObjects))
                 currentObject = 0;
         }
         // When the name is not in the registry, nothing is moved and slot 0 is returned.

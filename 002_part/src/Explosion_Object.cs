@@ -80,8 +80,8 @@ public class Explosion_Object : MonoBehaviour
         this.explosionControl = (Explosion_Controller)this.explosionModule.GetComponent(typeof(Explosion_Controller));
         this.labelParentObject = GameObject.Find("_ExplLabelEffects");
         this.explParentObject = GameObject.Find("_ExplMiscEffects");
-        // Falls back to this object's collider, then the parent's; if neither has one,
-        // detonationObject stays null and the dieOnDetonation and destroy steps will throw.
+        // Falls back to this object's collider, then the parent's; if neither has one, this
+        // object itself is used.
         if (this.detonationObject == null)
         {
             if (((Component)this).GetComponent<Collider>() != null)
@@ -91,6 +91,10 @@ public class Explosion_Object : MonoBehaviour
             else if (((Component)this).transform.parent != null && ((Component)((Component)this).transform.parent).GetComponent<Collider>() != null)
             {
                 this.detonationObject = ((Component)((Component)this).transform.parent).transform;
+            }
+            else
+            {
+                this.detonationObject = ((Component)this).transform;
             }
         }
     }
@@ -120,22 +124,21 @@ public class Explosion_Object : MonoBehaviour
                 ((Component)((Component)this).transform).GetComponent<Light>().enabled = false;
             }
         }
-        bool misfired = false;
         if (this.detonate && !this.hasDetonated)
         {
-            // A failed roll leaves detonate true, so the roll repeats next frame; a misfire only
-            // delays the blast unless misfireChance is 1.
+            // A failed roll clears detonate, so that request misfires and the object waits for the
+            // next one.
             if (this.misfireChance > 0)
             {
                 // Example: misfireChance 0.25 passes when the roll is under 0.75, so about three
-                // frames in four.
+                // requests in four.
                 if (Random.Range(0F, 1F) < 1 - this.misfireChance)
                 {
                     this.detonate = this.RunArmingCheck();
                 }
                 else
                 {
-                    misfired = true;
+                    this.detonate = false;
                 }
             }
             else
@@ -143,11 +146,11 @@ public class Explosion_Object : MonoBehaviour
                 this.detonate = this.RunArmingCheck();
             }
         }
-        // hasDetonated is set only in RunDetonation, after the fuse wait, so a new coroutine
-        // starts every frame of that wait and each one detonates in turn.
-        if (this.detonate && !this.hasDetonated && !misfired)
+        // detonate is cleared once the fuse starts, so one request runs one fuse.
+        if (this.detonate && !this.hasDetonated)
         {
             ((MonoBehaviour)this).StartCoroutine(this.Detonate());
+            this.detonate = false;
         }
         // One second after detonating, every flag is cleared so a surviving object can be
         // triggered again.
@@ -157,6 +160,7 @@ public class Explosion_Object : MonoBehaviour
             if (this.resetDetTime > 1)
             {
                 this.resetDetTime = 0;
+                this.fuzeTimer = 0;
                 this.detTime = 0;
                 this.detonate = false;
                 this.doDetonate = false;
@@ -210,7 +214,6 @@ public class Explosion_Object : MonoBehaviour
             {
                 addTime = 2;
             }
-            // fuzeTimer is never reset, so each detonation adds to the delay left by the last.
             this.fuzeTimer += addTime;
         }
         if (this.randomVariance > 0)
@@ -336,8 +339,7 @@ public class Explosion_Object : MonoBehaviour
         explPosition.x = explPosition.x + this.positionOffset.x;
         explPosition.y = explPosition.y + this.positionOffset.y;
         explPosition.z = explPosition.z + this.positionOffset.z;
-        // The sphere is offset by positionOffset, but distances below are measured from the
-        // unoffset position.
+        // The sphere and the distances below are both taken from the offset position.
         Collider[] nearColliders = Physics.OverlapSphere(explPosition, this.explosiveRadius);
         {
             var enumerator3 = ((IEnumerable)nearColliders).GetEnumerator();
@@ -352,7 +354,7 @@ public class Explosion_Object : MonoBehaviour
                 }
                 if (((Component)nearObjects).GetComponent<Rigidbody>())
                 {
-                    float dist = Vector3.Distance(((Component)this).transform.position, ((Component)nearObjects).transform.position);
+                    float dist = Vector3.Distance(explPosition, ((Component)nearObjects).transform.position);
                     // Linear falloff: power 1000, radius 35, distance 7 gives 800; at the edge or
                     // beyond it, 0.
                     float normDist = (this.explosivePower * ((this.explosiveRadius - dist) / this.explosiveRadius));
@@ -360,30 +362,30 @@ public class Explosion_Object : MonoBehaviour
                     {
                         normDist = 0;
                     }
+                    bool pushBody = true;
                     {
-                        // Force is applied once per child transform, so a body with no children
-                        // gets no push and one with several children is pushed several times.
                         var enumerator5 = ((IEnumerable)((Component)nearObjects).transform).GetEnumerator();
                         while (enumerator5.MoveNext())
                         {
                             object child_item;
                             child_item = enumerator5.Current;
                             Transform child = (Transform)child_item;
-                            // A nearby explosive child gains normDist in detonationFactor and
-                            // keeps its own ignore_physics choice for the push.
+                            // A nearby explosive child gains normDist in detonationFactor, and its
+                            // ignore_physics choice keeps the body from being pushed.
                             if (((Component)child).gameObject.GetComponent(typeof(Explosion_Object)) != null)
                             {
                                 ((Explosion_Object)((Component)child).gameObject.GetComponent(typeof(Explosion_Object))).detonationFactor = ((Explosion_Object)((Component)child).gameObject.GetComponent(typeof(Explosion_Object))).detonationFactor + normDist;
-                                if (!((Explosion_Object)((Component)child).gameObject.GetComponent(typeof(Explosion_Object))).ignore_physics)
+                                if (((Explosion_Object)((Component)child).gameObject.GetComponent(typeof(Explosion_Object))).ignore_physics)
                                 {
-                                    ((Component)nearObjects).GetComponent<Rigidbody>().AddExplosionForce(normDist, explPosition, this.explosiveRadius, 3);
+                                    pushBody = false;
                                 }
                             }
-                            else
-                            {
-                                ((Component)nearObjects).GetComponent<Rigidbody>().AddExplosionForce(normDist, explPosition, this.explosiveRadius, 3);
-                            }
                         }
+                    }
+                    // The body is pushed once, whatever number of children it has.
+                    if (pushBody)
+                    {
+                        ((Component)nearObjects).GetComponent<Rigidbody>().AddExplosionForce(normDist, explPosition, this.explosiveRadius, 3);
                     }
                 }
             }

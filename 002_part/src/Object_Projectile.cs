@@ -108,9 +108,9 @@ public class Object_Projectile : MonoBehaviour
 		
 		// Used for aiming the gun in the center.
 		camobj = Camera.main.gameObject;		
-		Ray inRay=new Ray();
-		// When the gun is not targeting, inRay stays a default ray from the origin, so the aim
-		// below follows that default ray.
+		// When the gun is not targeting, inRay stays the bullet's own forward ray, so the aim
+		// below keeps the direction it was fired in.
+		Ray inRay=new Ray(transform.position, transform.forward);
 		if (gunComponent.isTargeting && !gunComponent.isUsingSight){        // Aim the gun at the center of the camera.
 			inRay=camobj.GetComponent<Camera>().ScreenPointToRay (new Vector3 (Screen.width*.5f,Screen.height*.5f,1));
 		}
@@ -196,7 +196,7 @@ public class Object_Projectile : MonoBehaviour
 		}
 		
 		// Estimates the bullet velocity.
-		if (projectLife > 0.1f && projectLife < 0.11f && actualVelocity == 0){
+		if (projectLife > 0.1f && actualVelocity == 0){
 			actualVelocity = Vector3.Distance(startPosition, transform.position)/projectLife;
 		}
 		
@@ -211,7 +211,7 @@ public class Object_Projectile : MonoBehaviour
 	
 	
 		// If lighting is enabled on the system, allow user to control tracer light.
-		if (explosionControl.allowLights) GetComponent<Light>().enabled=enableTracerLight;
+		if (explosionControl.allowLights && projectLife >= tracerStartTime) GetComponent<Light>().enabled=enableTracerLight;
 		// Active lighting globally (useful if all effects are disabled but we still want the user to see particles on the floor).
 		if (!explosionControl.allowLights) GetComponent<Light>().enabled=false;
 	
@@ -251,7 +251,7 @@ public class Object_Projectile : MonoBehaviour
 			
 			// Detection Ray
 			RaycastHit hit;    
-			if (Physics.Raycast (transform.position, transform.forward, out hit, detectRange)) {
+			if (Physics.Raycast (transform.position, transform.forward, out hit, detectRange, detectLayers)) {
 				hasDetected=true;
 				// Hits on the bullet's own collider and on layers outside detectLayers are
 				// ignored.

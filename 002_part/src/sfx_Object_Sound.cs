@@ -81,9 +81,9 @@ public class sfx_Object_Sound : MonoBehaviour
 		if (currentSoundActionType==SoundActionType.bullet && startTime>.1f && SoundFile.Length > 0 && playNum < maxNumberOfPlays){
 			var cameraBulletDistance=Vector3.Distance(audioListenerObject.transform.position, lastBulletPos);
 			var bulletCameraDistance=Vector3.Distance(audioListenerObject.transform.position, transform.position);
-			// Plays only while the bullet is closing in, moving at least minimumSpeed by this
-			// per-frame estimate, and within minimumDistance.
-			if(bulletCameraDistance < cameraBulletDistance && (bulletCameraDistance/Time.deltaTime) >= minimumSpeed && bulletCameraDistance <= minimumDistance){
+			// Plays only while the bullet is closing in, moving at least minimumSpeed by the
+			// distance it moved this frame, and within minimumDistance.
+			if(bulletCameraDistance < cameraBulletDistance && (Vector3.Distance(lastBulletPos, transform.position)/Time.deltaTime) >= minimumSpeed && bulletCameraDistance <= minimumDistance){
 	    		// Pick one of the 'x' number of sounds in the variable arraySize list to play (if there are multiple clips).
 	    		PlaySound (SoundFile[(int)Mathf.Floor(Random.Range(0, SoundFile.Length-.1f))]);
 				playNum ++;
