@@ -180,8 +180,8 @@ namespace UnityEngine
 			return hits.OrderBy (h => h.distance).ToArray ();
 		}
 
-		/// <summary>The nearest hit on a layer in layerMask (all layers but Ignore Raycast by default).</summary>
-		public static bool Raycast (Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask = ~(1 << 2))
+		/// <summary>The nearest of RaycastAll's hits on a layer in layerMask (every layer by default).</summary>
+		public static bool Raycast (Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask = -1)
 		{
 			RaycastHit[] hits = RaycastAll (origin, direction, maxDistance).Where (h => (layerMask & 1 << h.collider.gameObject.layer) != 0).ToArray ();
 			hitInfo = hits.FirstOrDefault ();
