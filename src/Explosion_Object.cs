@@ -75,53 +75,52 @@ public class Explosion_Object : MonoBehaviour
     }
     public virtual void Start()
     {
-        this.audioListenerObject = ((Component)Camera.main).gameObject;
+        this.audioListenerObject = Camera.main.gameObject;
         this.explosionModule = GameObject.Find("EXPLOSION_Module");
-        this.explosionControl = (Explosion_Controller)this.explosionModule.GetComponent(typeof(Explosion_Controller));
+        this.explosionControl = this.explosionModule.GetComponent<Explosion_Controller>();
         this.labelParentObject = GameObject.Find("_ExplLabelEffects");
         this.explParentObject = GameObject.Find("_ExplMiscEffects");
         // Falls back to this object's collider, then the parent's; if neither has one, this
         // object itself is used.
         if (this.detonationObject == null)
         {
-            if (((Component)this).GetComponent<Collider>() != null)
+            if (GetComponent<Collider>() != null)
             {
-                this.detonationObject = ((Component)this).transform;
+                this.detonationObject = transform;
             }
-            else if (((Component)this).transform.parent != null && ((Component)((Component)this).transform.parent).GetComponent<Collider>() != null)
+            else if (transform.parent != null && transform.parent.GetComponent<Collider>() != null)
             {
-                this.detonationObject = ((Component)((Component)this).transform.parent).transform;
+                this.detonationObject = transform.parent;
             }
             else
             {
-                this.detonationObject = ((Component)this).transform;
+                this.detonationObject = transform;
             }
         }
     }
     public virtual void Update()
     {
-        bool shouldDestroy = true;
         // Clamped every frame so values set in the inspector outside 0..1 still read as a
         // probability.
         this.misfireChance = Mathf.Clamp(this.misfireChance, 0, 1);
         if (this.explosionControl.allowLights)
         {
             // The flash light stays on for lightOnTime seconds after RunDetonation enables it.
-            if (((Component)((Component)this).transform).GetComponent<Light>() != null && ((Component)((Component)this).transform).GetComponent<Light>().enabled)
+            if (transform.GetComponent<Light>() != null && transform.GetComponent<Light>().enabled)
             {
                 this.lightTimer += Time.deltaTime;
                 if (this.lightTimer > this.lightOnTime)
                 {
-                    ((Component)((Component)this).transform).GetComponent<Light>().enabled = false;
+                    transform.GetComponent<Light>().enabled = false;
                     this.lightTimer = 0;
                 }
             }
         }
         else
         {
-            if (((Component)((Component)this).transform).GetComponent<Light>() != null)
+            if (transform.GetComponent<Light>() != null)
             {
-                ((Component)((Component)this).transform).GetComponent<Light>().enabled = false;
+                transform.GetComponent<Light>().enabled = false;
             }
         }
         if (this.detonate && !this.hasDetonated)
@@ -149,7 +148,7 @@ public class Explosion_Object : MonoBehaviour
         // detonate is cleared once the fuse starts, so one request runs one fuse.
         if (this.detonate && !this.hasDetonated)
         {
-            ((MonoBehaviour)this).StartCoroutine(this.Detonate());
+            this.StartCoroutine(this.Detonate());
             this.detonate = false;
         }
         // One second after detonating, every flag is cleared so a surviving object can be
@@ -170,21 +169,14 @@ public class Explosion_Object : MonoBehaviour
         }
         // Label children are moved out from under detonationObject before it is destroyed, so they
         // survive and are parked far below the scene.
-        if (this.destroyObject == shouldDestroy)
+        if (this.destroyObject)
         {
-            Transform childTrans;
+            foreach (Transform childTrans in this.detonationObject)
             {
-                var enumerator1 = ((IEnumerable)((Component)this.detonationObject).transform).GetEnumerator();
-                while (enumerator1.MoveNext())
+                if (childTrans.gameObject.GetComponent<Object_Label>() != null)
                 {
-                    object childTrans_item;
-                    childTrans_item = enumerator1.Current;
-                    childTrans = (Transform)childTrans_item;
-                    if (((Component)childTrans).gameObject.GetComponent(typeof(Object_Label)) != null)
-                    {
-                        ((Component)childTrans).transform.parent = this.labelParentObject.transform;
-                        ((Component)childTrans).transform.position = new Vector3(0, -1000, 0);
-                    }
+                    childTrans.parent = this.labelParentObject.transform;
+                    childTrans.position = new Vector3(0, -1000, 0);
                 }
             }
             this.destroyTime += Time.deltaTime;
@@ -195,11 +187,11 @@ public class Explosion_Object : MonoBehaviour
                 this.destroyTime = 0;
                 // Skipped when detonationObject is this transform, so the same object is not
                 // destroyed twice.
-                if (this.detonationObject != ((Component)this).transform)
+                if (this.detonationObject != transform)
                 {
-                    Destroy(((Component)this.detonationObject).gameObject);
+                    Destroy(this.detonationObject.gameObject);
                 }
-                Destroy(((Component)this).gameObject);
+                Destroy(gameObject);
             }
         }
     }
@@ -238,9 +230,9 @@ public class Explosion_Object : MonoBehaviour
             // With arming required but no arming component, detonate stays false and only a log
             // line is written.
             this.detonate = false;
-            if (((Component)this).gameObject.GetComponent(typeof(Detonation_Type_Arming)) != null)
+            if (gameObject.GetComponent<Detonation_Type_Arming>() != null)
             {
-                if (((Detonation_Type_Arming)((Component)this).gameObject.GetComponent(typeof(Detonation_Type_Arming))).isArmed)
+                if (gameObject.GetComponent<Detonation_Type_Arming>().isArmed)
                 {
                     this.detonate = true;
                 }
@@ -260,10 +252,10 @@ public class Explosion_Object : MonoBehaviour
         }
         this.isUnderwater = false;
         RaycastHit[] waterCheckHit = null;
-        Vector3 rayPosition = ((Component)this).transform.position;
+        Vector3 rayPosition = transform.position;
         if (this.detonationObject != null)
         {
-            rayPosition = ((Component)this.detonationObject).transform.position;
+            rayPosition = this.detonationObject.position;
         }
         // Casts down from 5000 units above, so any layer-4 collider on that vertical line, above
         // or below the point, counts as water.
@@ -272,7 +264,7 @@ public class Explosion_Object : MonoBehaviour
         for (int i = 0; i < waterCheckHit.Length; i++)
         {
             RaycastHit waterHit = waterCheckHit[i];
-            if (((Component)waterHit.transform).gameObject.layer == 4)
+            if (waterHit.transform.gameObject.layer == 4)
             {
                 this.isUnderwater = true;
             }
@@ -294,23 +286,22 @@ public class Explosion_Object : MonoBehaviour
         this.explosionControl.CountExplosion();
         if (this.explosionControl.allowLights)
         {
-            if (((Component)((Component)this).transform).GetComponent<Light>() != null && this.lightOnTime > 0)
+            if (transform.GetComponent<Light>() != null && this.lightOnTime > 0)
             {
-                ((Component)((Component)this).transform).GetComponent<Light>().enabled = true;
+                transform.GetComponent<Light>().enabled = true;
             }
         }
         else
         {
-            if (((Component)((Component)this).transform).GetComponent<Light>() != null)
+            if (transform.GetComponent<Light>() != null)
             {
-                ((Component)((Component)this).transform).GetComponent<Light>().enabled = false;
+                transform.GetComponent<Light>().enabled = false;
             }
         }
-        Transform explObj2;
         if (this.customExplosionType != null)
         {
-            explObj2 = (Transform)Instantiate(this.customExplosionType, ((Component)this).transform.position, Quaternion.identity);
-            ((Component)explObj2).transform.parent = this.explParentObject.transform;
+            Transform explObj = Instantiate(this.customExplosionType, transform.position, Quaternion.identity);
+            explObj.parent = this.explParentObject.transform;
         }
         if (this.emitSound)
         {
@@ -335,58 +326,46 @@ public class Explosion_Object : MonoBehaviour
                 }
             }
         }
-        Vector3 explPosition = ((Component)this).transform.position;
+        Vector3 explPosition = transform.position;
         explPosition.x = explPosition.x + this.positionOffset.x;
         explPosition.y = explPosition.y + this.positionOffset.y;
         explPosition.z = explPosition.z + this.positionOffset.z;
         // The sphere and the distances below are both taken from the offset position.
         Collider[] nearColliders = Physics.OverlapSphere(explPosition, this.explosiveRadius);
+        foreach (Collider nearCollider in nearColliders)
         {
-            var enumerator3 = ((IEnumerable)nearColliders).GetEnumerator();
-            while (enumerator3.MoveNext())
+            if (!nearCollider)
             {
-                object nearObjects_item;
-                nearObjects_item = enumerator3.Current;
-                Collider nearObjects = (Collider)nearObjects_item;
-                if (!nearObjects)
+                continue;
+            }
+            if (nearCollider.GetComponent<Rigidbody>())
+            {
+                float dist = Vector3.Distance(explPosition, nearCollider.transform.position);
+                // Linear falloff: power 1000, radius 35, distance 7 gives 800; at the edge or
+                // beyond it, 0.
+                float normDist = (this.explosivePower * ((this.explosiveRadius - dist) / this.explosiveRadius));
+                if (normDist < 0)
                 {
-                    continue;
+                    normDist = 0;
                 }
-                if (((Component)nearObjects).GetComponent<Rigidbody>())
+                bool pushBody = true;
+                foreach (Transform child in nearCollider.transform)
                 {
-                    float dist = Vector3.Distance(explPosition, ((Component)nearObjects).transform.position);
-                    // Linear falloff: power 1000, radius 35, distance 7 gives 800; at the edge or
-                    // beyond it, 0.
-                    float normDist = (this.explosivePower * ((this.explosiveRadius - dist) / this.explosiveRadius));
-                    if (normDist < 0)
+                    // A nearby explosive child gains normDist in detonationFactor, and its
+                    // ignore_physics choice keeps the body from being pushed.
+                    if (child.gameObject.GetComponent<Explosion_Object>() != null)
                     {
-                        normDist = 0;
-                    }
-                    bool pushBody = true;
-                    {
-                        var enumerator5 = ((IEnumerable)((Component)nearObjects).transform).GetEnumerator();
-                        while (enumerator5.MoveNext())
+                        child.gameObject.GetComponent<Explosion_Object>().detonationFactor = child.gameObject.GetComponent<Explosion_Object>().detonationFactor + normDist;
+                        if (child.gameObject.GetComponent<Explosion_Object>().ignore_physics)
                         {
-                            object child_item;
-                            child_item = enumerator5.Current;
-                            Transform child = (Transform)child_item;
-                            // A nearby explosive child gains normDist in detonationFactor, and its
-                            // ignore_physics choice keeps the body from being pushed.
-                            if (((Component)child).gameObject.GetComponent(typeof(Explosion_Object)) != null)
-                            {
-                                ((Explosion_Object)((Component)child).gameObject.GetComponent(typeof(Explosion_Object))).detonationFactor = ((Explosion_Object)((Component)child).gameObject.GetComponent(typeof(Explosion_Object))).detonationFactor + normDist;
-                                if (((Explosion_Object)((Component)child).gameObject.GetComponent(typeof(Explosion_Object))).ignore_physics)
-                                {
-                                    pushBody = false;
-                                }
-                            }
+                            pushBody = false;
                         }
                     }
-                    // The body is pushed once, whatever number of children it has.
-                    if (pushBody)
-                    {
-                        ((Component)nearObjects).GetComponent<Rigidbody>().AddExplosionForce(normDist, explPosition, this.explosiveRadius, 3);
-                    }
+                }
+                // The body is pushed once, whatever number of children it has.
+                if (pushBody)
+                {
+                    nearCollider.GetComponent<Rigidbody>().AddExplosionForce(normDist, explPosition, this.explosiveRadius, 3);
                 }
             }
         }
@@ -404,9 +383,9 @@ public class Explosion_Object : MonoBehaviour
         if (this.dieOnDetonation)
         {
             // Hidden now, destroyed about half a second later by Update.
-            if (((Component)this.detonationObject).GetComponent<Renderer>() != null)
+            if (this.detonationObject.GetComponent<Renderer>() != null)
             {
-                ((Component)this.detonationObject).GetComponent<Renderer>().enabled = false;
+                this.detonationObject.GetComponent<Renderer>().enabled = false;
             }
             this.destroyObject = true;
         }
@@ -422,7 +401,7 @@ public class Explosion_Object : MonoBehaviour
             {
                 sndRange = this.customSoundRange;
             }
-            ((MonoBehaviour)this).StartCoroutine(this.explosionControl.AddSound(true, this.cameraShake, ((Component)this).transform.position, new Vector3(1, 1, 0), sndFile, sndRange));
+            this.StartCoroutine(this.explosionControl.AddSound(true, this.cameraShake, transform.position, new Vector3(1, 1, 0), sndFile, sndRange));
             this.hasSounded = true;
             this.waitingForSound = false;
             this.playSound = false;

@@ -21,23 +21,23 @@ public class Object_Debris : MonoBehaviour
     {
         // Up to 20% extra life so debris from one blast does not vanish all at once.
         this.stopTime *= Random.Range(1, 1.2F);
-        if (((Component)this).GetComponent<Rigidbody>() != null)
+        if (GetComponent<Rigidbody>() != null)
         {
-            ((Component)this).GetComponent<Rigidbody>().AddForce(Physics.gravity * (((Component)this).GetComponent<Rigidbody>().mass * this.gravityMultiplier));
+            GetComponent<Rigidbody>().AddForce(Physics.gravity * (GetComponent<Rigidbody>().mass * this.gravityMultiplier));
         }
     }
     public virtual void Update()
     {
-        if (((Component)this).GetComponent<Rigidbody>() != null)
+        if (GetComponent<Rigidbody>() != null)
         {
-            ((Component)this).GetComponent<Rigidbody>().AddForce(Physics.gravity * (((Component)this).GetComponent<Rigidbody>().mass * 0.5F));
+            GetComponent<Rigidbody>().AddForce(Physics.gravity * (GetComponent<Rigidbody>().mass * 0.5F));
         }
         if (this.stopTime > 0)
         {
             this.liveTime += Time.deltaTime;
             if (this.liveTime > this.stopTime)
             {
-                Destroy(((Component)this).gameObject);
+                Destroy(gameObject);
             }
         }
     }
