@@ -61,9 +61,9 @@ public class Explosion_Controller : UnityEngine.MonoBehaviour
             isUnity3 = true;
         defaultAudioListenerObject = UnityEngine.Camera.main.gameObject;
         camObj = UnityEngine.Camera.main.gameObject;
-        camShakeObj = (sfx_Camera_Shake)(camObj.GetComponent(typeof(sfx_Camera_Shake)));
+        camShakeObj = camObj.GetComponent<sfx_Camera_Shake>();
         if ((UnityEngine.GameObject.Find("WIND_CALCULATOR") != null))
-            windobj = (sfx_Object_Wind)(UnityEngine.GameObject.Find("WIND_CALCULATOR").GetComponent(typeof(sfx_Object_Wind)));
+            windobj = UnityEngine.GameObject.Find("WIND_CALCULATOR").GetComponent<sfx_Object_Wind>();
         crtparentobj = UnityEngine.GameObject.Find("_ExplCartridges");
         lblparentobj = UnityEngine.GameObject.Find("_ExplLabelEffects");
         sndparentobj = UnityEngine.GameObject.Find("_ExplSoundEffects");
@@ -79,32 +79,28 @@ public class Explosion_Controller : UnityEngine.MonoBehaviour
         // instances. The pool sizes are read only at this point.
         crtObjects = new UnityEngine.Transform[maxCartridges];
         for (int i = 0; (i < maxCartridges); i++) {
-            UnityEngine.Transform cObj;
-            cObj = ((UnityEngine.Transform)(UnityEngine.Object.Instantiate(explosionCartridgeObject, tmppos, transform.rotation)));
+            UnityEngine.Transform cObj = UnityEngine.Object.Instantiate(explosionCartridgeObject, tmppos, transform.rotation);
             cObj.transform.parent = crtparentobj.transform;
             crtObjects[i] = cObj;
         }
         lblObjects = new UnityEngine.Transform[maxLabels];
-        for (int i2 = 0; (i2 < maxLabels); i2++) {
-            UnityEngine.Transform lblObj2;
-            lblObj2 = ((UnityEngine.Transform)(UnityEngine.Object.Instantiate(explosionLabelObject, tmppos, transform.rotation)));
-            lblObj2.transform.parent = lblparentobj.transform;
-            lblObjects[i2] = lblObj2;
+        for (int i = 0; (i < maxLabels); i++) {
+            UnityEngine.Transform lblObj = UnityEngine.Object.Instantiate(explosionLabelObject, tmppos, transform.rotation);
+            lblObj.transform.parent = lblparentobj.transform;
+            lblObjects[i] = lblObj;
         }
         sndObjects = new UnityEngine.Transform[maxSounds];
-        for (int i3 = 0; (i3 < maxSounds); i3++) {
-            UnityEngine.Transform sndObj;
-            sndObj = ((UnityEngine.Transform)(UnityEngine.Object.Instantiate(explosionSoundObject, tmppos, transform.rotation)));
+        for (int i = 0; (i < maxSounds); i++) {
+            UnityEngine.Transform sndObj = UnityEngine.Object.Instantiate(explosionSoundObject, tmppos, transform.rotation);
             sndObj.transform.parent = sndparentobj.transform;
-            sndObjects[i3] = sndObj;
+            sndObjects[i] = sndObj;
         }
         if ((effectsRegistry.Length >= 1)) {
             effectObjects = new UnityEngine.Transform[(effectsRegistry.Length)];
-            for (int i4 = 0; (i4 < effectsRegistry.Length); i4++) {
-                UnityEngine.Quaternion effectrotation;
+            for (int i = 0; (i < effectsRegistry.Length); i++) {
                 // Each effect starts rotated 270 degrees about X, and this object's own Euler
                 // angles are then added one axis at a time.
-                effectrotation = UnityEngine.Quaternion.AngleAxis(System.Convert.ToSingle(270), UnityEngine.Vector3.right);
+                UnityEngine.Quaternion effectrotation = UnityEngine.Quaternion.AngleAxis(270f, UnityEngine.Vector3.right);
                 {
                     UnityEngine.Vector3 temp_vector = effectrotation.eulerAngles;
                     temp_vector.x = (effectrotation.eulerAngles.x + (transform.eulerAngles.x));
@@ -120,24 +116,20 @@ public class Explosion_Controller : UnityEngine.MonoBehaviour
                     temp_vector.z = (effectrotation.eulerAngles.z + (transform.eulerAngles.z));
                     effectrotation.eulerAngles = temp_vector;
                 }
-                UnityEngine.Transform effObj;
-                effObj = ((UnityEngine.Transform)(UnityEngine.Object.Instantiate(effectsRegistry[i4], tmppos, effectrotation)));
+                UnityEngine.Transform effObj = UnityEngine.Object.Instantiate(effectsRegistry[i], tmppos, effectrotation);
                 effObj.transform.parent = effparentobj.transform;
-                effectObjects[i4] = effObj;
+                effectObjects[i] = effObj;
             }
         }
         objObjects = new UnityEngine.Transform[maxObjects];
-        for (int i5 = 0; (i5 < maxObjects); i5++) {
-            int objnum;
-            objnum = 0;
+        for (int i = 0; (i < maxObjects); i++) {
             // This spreads the pool evenly across the registry in consecutive blocks. With 20
             // objects and 3 registry entries, the block size is Ceil(6.67) = 7, so slots 0-6 use
             // entry 0, 7-13 use entry 1, and 14-19 use entry 2.
-            objnum = System.Convert.ToInt32(UnityEngine.Mathf.Floor((i5 / UnityEngine.Mathf.Ceil(((float)maxObjects / (objectsRegistry.Length))))));
-            UnityEngine.Transform objObj;
-            objObj = ((UnityEngine.Transform)(UnityEngine.Object.Instantiate(objectsRegistry[objnum], tmppos, transform.rotation)));
+            int objnum = System.Convert.ToInt32(UnityEngine.Mathf.Floor((i / UnityEngine.Mathf.Ceil(((float)maxObjects / (objectsRegistry.Length))))));
+            UnityEngine.Transform objObj = UnityEngine.Object.Instantiate(objectsRegistry[objnum], tmppos, transform.rotation);
             objObj.transform.parent = miscparentobj.transform;
-            objObjects[i5] = objObj;
+            objObjects[i] = objObj;
         }
         // Wind only runs if a WIND_CALCULATOR object was found. It starts after 1 second and
         // repeats every 0.05 seconds.
@@ -168,22 +160,15 @@ public class Explosion_Controller : UnityEngine.MonoBehaviour
     /// </summary>
     public virtual void SetParticleWind()
     {
-        int effectnum;
-        effectnum = -1;
         if ((effectsRegistry.Length >= 1)) {
             for (int i = 0; (i < effectsRegistry.Length); i++) {
-                effectnum = i;
-                UnityEngine.ParticleSystem.Particle[] particlelist;
-                particlelist = null;
-                int pcount;
-                pcount = effectObjects[effectnum].GetComponent<UnityEngine.ParticleSystem>().particleCount;
-                particlelist = new UnityEngine.ParticleSystem.Particle[pcount];
-                effectObjects[effectnum].GetComponent<UnityEngine.ParticleSystem>().GetParticles(particlelist);
+                int pcount = effectObjects[i].GetComponent<UnityEngine.ParticleSystem>().particleCount;
+                UnityEngine.ParticleSystem.Particle[] particlelist = new UnityEngine.ParticleSystem.Particle[pcount];
+                effectObjects[i].GetComponent<UnityEngine.ParticleSystem>().GetParticles(particlelist);
                 for (int i2 = 0; (i2 < pcount); i2++) {
-                    float ptime;
                     // This is the particle's age. Only particles younger than 1 second get wind,
                     // so older smoke keeps its drift instead of accelerating on every tick.
-                    ptime = (particlelist[i2].startLifetime - particlelist[i2].lifetime);
+                    float ptime = (particlelist[i2].startLifetime - particlelist[i2].lifetime);
                     if ((ptime >= 1f))
                         continue;
                     {
@@ -205,7 +190,7 @@ public class Explosion_Controller : UnityEngine.MonoBehaviour
                     }
                 }
                 // Writing the particles back is required because GetParticles only fills a copy.
-                effectObjects[effectnum].GetComponent<UnityEngine.ParticleSystem>().SetParticles(particlelist, pcount);
+                effectObjects[i].GetComponent<UnityEngine.ParticleSystem>().SetParticles(particlelist, pcount);
             }
         }
     }
@@ -219,33 +204,26 @@ public class Explosion_Controller : UnityEngine.MonoBehaviour
     {
         if ((addTime > 0))
             yield return new UnityEngine.WaitForSeconds(addTime);
-        int effectToAdd;
-        effectToAdd = -1;
-        {
-            if ((effectsRegistry.Length >= 1)) {
-                for (int i = 0; (i < effectsRegistry.Length); i++) {
-                    // If several registry entries share the name, the last one wins. If none
-                    // match, nothing is emitted.
-                    if (((effectsRegistry[i].transform).name == effectName))
-                        effectToAdd = i;
-                }
+        int effectToAdd = -1;
+        if ((effectsRegistry.Length >= 1)) {
+            for (int i = 0; (i < effectsRegistry.Length); i++) {
+                // If several registry entries share the name, the last one wins. If none
+                // match, nothing is emitted.
+                if ((effectsRegistry[i].name == effectName))
+                    effectToAdd = i;
             }
         }
 
-        UnityEngine.ParticleSystem.Particle[] particlelist;
-        particlelist = null;
         if ((effectToAdd >= 0)) {
             effectObjects[effectToAdd].GetComponent<UnityEngine.ParticleSystem>().Emit(addRate);
             // The emitted particles are read back one frame later.
             yield return null;
-            int pcount;
-            pcount = effectObjects[effectToAdd].GetComponent<UnityEngine.ParticleSystem>().particleCount;
-            particlelist = new UnityEngine.ParticleSystem.Particle[pcount];
+            int pcount = effectObjects[effectToAdd].GetComponent<UnityEngine.ParticleSystem>().particleCount;
+            UnityEngine.ParticleSystem.Particle[] particlelist = new UnityEngine.ParticleSystem.Particle[pcount];
             effectObjects[effectToAdd].GetComponent<UnityEngine.ParticleSystem>().GetParticles(particlelist);
-            int i2;
             // The newest addRate particles are taken to be at the end of the array, and only those
             // are moved to effectPos; all of them when fewer are left.
-            i2 = (pcount - addRate);
+            int i2 = (pcount - addRate);
             if ((i2 < 0))
                 i2 = 0;
             while ((i2 < pcount)) {
@@ -271,12 +249,9 @@ public class Explosion_Controller : UnityEngine.MonoBehaviour
     /// </summary>
     public virtual IEnumerator AddSound(bool calcDelay, float shakeAmt, UnityEngine.Vector3 soundPos, UnityEngine.Vector3 sndVelocity, UnityEngine.AudioClip sndFile, float maxSoundRange)
     {
-        UnityEngine.AudioClip sfxToPlay;
-        sfxToPlay = null;
-        float sPitch;
-        sPitch = 1f;
-        float sVol;
-        sVol = 1f;
+        UnityEngine.AudioClip sfxToPlay = null;
+        float sPitch = 1f;
+        float sVol = 1f;
         if ((playSounds == true)) {
             if ((sndFile == null))
                 sfxToPlay = defaultExplosionSound[UnityEngine.Random.Range(0, defaultExplosionSound.Length)];
@@ -287,21 +262,17 @@ public class Explosion_Controller : UnityEngine.MonoBehaviour
             // A range of zero means 100 units.
             if ((maxSoundRange == 0))
                 maxSoundRange = 100f;
-            float calcdelay;
-            calcdelay = 0;
+            float calcdelay = 0;
             if ((calcDelay == true)) {
-                float tmpDist;
-                tmpDist = UnityEngine.Vector3.Distance(soundPos, audioListenerObject.transform.position);
+                float tmpDist = UnityEngine.Vector3.Distance(soundPos, audioListenerObject.transform.position);
                 // The delay models travel time at 2.4 times speedOfSound. At the default speed,
                 // 816.7 units gives a 1 second delay.
                 calcdelay = (tmpDist / (speedOfSound * 2.4f));
-                float cspitch;
-                cspitch = 1f;
                 // Volume and pitch fall off linearly with distance. At 50 units in a range of 100,
                 // both are 0.5, and pitch is then raised to its floor of 0.55. Past the full range
                 // the volume goes to zero or below.
-                sVol = (cspitch - (tmpDist / maxSoundRange));
-                sPitch = (cspitch - (tmpDist / maxSoundRange));
+                sVol = (1f - (tmpDist / maxSoundRange));
+                sPitch = (1f - (tmpDist / maxSoundRange));
                 if ((sPitch < 0.55f))
                     sPitch = 0.55f;
             }
@@ -312,17 +283,17 @@ public class Explosion_Controller : UnityEngine.MonoBehaviour
             // If the current slot is still playing, this sound is dropped, but the index still
             // advances. The volume term below reduces to sVol for any nonzero timeScale, while
             // pitch scales with timeScale.
-            if ((((UnityEngine.AudioSource)(sndObjects[currentSound].GetComponent(typeof(UnityEngine.AudioSource)))).isPlaying == false)) {
+            if ((sndObjects[currentSound].GetComponent<UnityEngine.AudioSource>().isPlaying == false)) {
                 sndObjects[currentSound].transform.position = soundPos;
-                ((UnityEngine.AudioSource)(sndObjects[currentSound].GetComponent(typeof(UnityEngine.AudioSource)))).ignoreListenerVolume = true;
-                ((UnityEngine.AudioSource)(sndObjects[currentSound].GetComponent(typeof(UnityEngine.AudioSource)))).rolloffMode = UnityEngine.AudioRolloffMode.Logarithmic;
-                ((UnityEngine.AudioSource)(sndObjects[currentSound].GetComponent(typeof(UnityEngine.AudioSource)))).volume = (sVol * ((1/UnityEngine.Time.timeScale) * (1 - (1 - UnityEngine.Time.timeScale))));
-                ((UnityEngine.AudioSource)(sndObjects[currentSound].GetComponent(typeof(UnityEngine.AudioSource)))).pitch = (sPitch * UnityEngine.Time.timeScale);
-                ((UnityEngine.AudioSource)(sndObjects[currentSound].GetComponent(typeof(UnityEngine.AudioSource)))).minDistance = 1f;
-                ((UnityEngine.AudioSource)(sndObjects[currentSound].GetComponent(typeof(UnityEngine.AudioSource)))).maxDistance = 3000f;
-                ((UnityEngine.AudioSource)(sndObjects[currentSound].GetComponent(typeof(UnityEngine.AudioSource)))).clip = sfxToPlay;
-                ((UnityEngine.AudioSource)(sndObjects[currentSound].GetComponent(typeof(UnityEngine.AudioSource)))).loop = false;
-                ((UnityEngine.AudioSource)(sndObjects[currentSound].GetComponent(typeof(UnityEngine.AudioSource)))).Play();
+                sndObjects[currentSound].GetComponent<UnityEngine.AudioSource>().ignoreListenerVolume = true;
+                sndObjects[currentSound].GetComponent<UnityEngine.AudioSource>().rolloffMode = UnityEngine.AudioRolloffMode.Logarithmic;
+                sndObjects[currentSound].GetComponent<UnityEngine.AudioSource>().volume = (sVol * ((1/UnityEngine.Time.timeScale) * (1 - (1 - UnityEngine.Time.timeScale))));
+                sndObjects[currentSound].GetComponent<UnityEngine.AudioSource>().pitch = (sPitch * UnityEngine.Time.timeScale);
+                sndObjects[currentSound].GetComponent<UnityEngine.AudioSource>().minDistance = 1f;
+                sndObjects[currentSound].GetComponent<UnityEngine.AudioSource>().maxDistance = 3000f;
+                sndObjects[currentSound].GetComponent<UnityEngine.AudioSource>().clip = sfxToPlay;
+                sndObjects[currentSound].GetComponent<UnityEngine.AudioSource>().loop = false;
+                sndObjects[currentSound].GetComponent<UnityEngine.AudioSource>().Play();
             }
             currentSound = (currentSound + 1);
             if ((currentSound >= maxSounds))
@@ -351,7 +322,6 @@ public class Explosion_Controller : UnityEngine.MonoBehaviour
     public virtual void AddLabel(UnityEngine.Vector3 lblPos, UnityEngine.Vector3 lblRot, UnityEngine.Transform lblParent, UnityEngine.Material lblMaterial)
     {
         UnityEngine.Material labelMat;
-        labelMat = null;
         if ((lblMaterial != null))
             labelMat = lblMaterial;
         else
@@ -369,12 +339,11 @@ public class Explosion_Controller : UnityEngine.MonoBehaviour
             // This pushes the label 0.02 along its own forward axis, away from the placed
             // position.
             lblObjects[currentLabel].transform.Translate((UnityEngine.Vector3.forward * 0.02f));
-            ((Object_Label)(lblObjects[currentLabel].gameObject.GetComponent(typeof(Object_Label)))).labelParent = lblParent;
+            lblObjects[currentLabel].gameObject.GetComponent<Object_Label>().labelParent = lblParent;
             lblObjects[currentLabel].transform.parent = lblParent;
-            float startRot;
             // A random spin about the label's local Z is applied so that repeated labels don't
             // look identical.
-            startRot = UnityEngine.Random.Range(((float)0), 360f);
+            float startRot = UnityEngine.Random.Range(0f, 360f);
             {
                 UnityEngine.Vector3 temp_vector = lblObjects[currentLabel].transform.localEulerAngles;
                 temp_vector.z = startRot;
@@ -394,25 +363,16 @@ public class Explosion_Controller : UnityEngine.MonoBehaviour
         // Velocity is zeroed and the body is made kinematic before the teleport, so the casing
         // doesn't carry motion from its last use. The body is made dynamic again before new forces
         // are added.
-        crtObjects[currentCartridge].GetComponent<UnityEngine.Rigidbody>().velocity = new UnityEngine.Vector3(((float)0), ((float)0), ((float)0));
+        crtObjects[currentCartridge].GetComponent<UnityEngine.Rigidbody>().velocity = new UnityEngine.Vector3(0f, 0f, 0f);
         crtObjects[currentCartridge].GetComponent<UnityEngine.Rigidbody>().isKinematic = true;
         crtObjects[currentCartridge].transform.position = crtPos;
         crtObjects[currentCartridge].transform.rotation = UnityEngine.Quaternion.LookRotation(crtRot, UnityEngine.Vector3.up);
         crtObjects[currentCartridge].GetComponent<UnityEngine.Rigidbody>().isKinematic = false;
-        UnityEngine.Vector3 crtVel;
-        crtVel = crtObjects[currentCartridge].transform.forward;
-        {
-            UnityEngine.Vector3 temp_vector = crtVel;
-            // An upward kick and a small sideways jitter are added to the forward direction before
-            // the force is applied.
-            temp_vector.y = (crtVel.y + UnityEngine.Random.Range(0.7f, 0.85f));
-            crtVel = temp_vector;
-        }
-        {
-            UnityEngine.Vector3 temp_vector = crtVel;
-            temp_vector.z = (crtVel.z + UnityEngine.Random.Range(-0.15f, 0.15f));
-            crtVel = temp_vector;
-        }
+        UnityEngine.Vector3 crtVel = crtObjects[currentCartridge].transform.forward;
+        // An upward kick and a small sideways jitter are added to the forward direction before
+        // the force is applied.
+        crtVel.y = (crtVel.y + UnityEngine.Random.Range(0.7f, 0.85f));
+        crtVel.z = (crtVel.z + UnityEngine.Random.Range(-0.15f, 0.15f));
         crtObjects[currentCartridge].GetComponent<UnityEngine.Rigidbody>().AddTorque((crtObjects[currentCartridge].transform.up * UnityEngine.Random.Range(200f, 600f)));
         crtObjects[currentCartridge].GetComponent<UnityEngine.Rigidbody>().AddForce((crtVel * UnityEngine.Random.Range(150f, 200f)));
         currentCartridge++;
@@ -425,38 +385,27 @@ public class Explosion_Controller : UnityEngine.MonoBehaviour
     /// </summary>
     public virtual UnityEngine.Transform AddObject(string objName, UnityEngine.Vector3 objPos, UnityEngine.Vector3 objRot)
     {
-        bool foundObject;
-        foundObject = false;
-        int objnum;
-        objnum = -1;
-        {
-            if ((objectsRegistry.Length >= 1)) {
-                for (int i = 0; (i < objectsRegistry.Length); i++) {
-                    // If several registry entries share the name, the last one wins.
-                    if (((objectsRegistry[i].transform).name == objName)) {
-                        objnum = i;
-                        foundObject = true;
-                    }
-                }
+        bool foundObject = false;
+        if ((objectsRegistry.Length >= 1)) {
+            for (int i = 0; (i < objectsRegistry.Length); i++) {
+                if ((objectsRegistry[i].name == objName))
+                    foundObject = true;
             }
         }
 
-        int testobj;
-        int loadedObj = default(int);
+        int loadedObj = 0;
         if (foundObject) {
-            testobj = currentObject;
-            {
-                // Starting from the current slot, this checks every slot for an instance of the
-                // named entry. If none matches, the current slot is used anyway.
-                for (int attempt = 1; attempt <= maxObjects; ++attempt) {
-                    if (((objObjects[testobj].transform).name == (objName + "(Clone)"))) {
-                        currentObject = testobj;
-                        break;
-                    }
-                    testobj++;
-                    if ((testobj >= maxObjects))
-                        testobj = 0;
+            int testobj = currentObject;
+            // Starting from the current slot, this checks every slot for an instance of the
+            // named entry. If none matches, the current slot is used anyway.
+            for (int attempt = 1; attempt <= maxObjects; ++attempt) {
+                if ((objObjects[testobj].name == (objName + "(Clone)"))) {
+                    currentObject = testobj;
+                    break;
                 }
+                testobj++;
+                if ((testobj >= maxObjects))
+                    testobj = 0;
             }
             objObjects[currentObject].transform.position = objPos;
             loadedObj = currentObject;
