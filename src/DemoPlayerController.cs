@@ -14,7 +14,7 @@ public class DemoPlayerController : MonoBehaviour
 	Vector3 restPosition; // The camera's position without shake.
 
 	public virtual void Start (){
-		cameraShake = (sfx_Camera_Shake)GetComponent(typeof(sfx_Camera_Shake));
+		cameraShake = GetComponent<sfx_Camera_Shake>();
 		restPosition = transform.localPosition;
 	}
 

@@ -23,7 +23,7 @@ public class Detonation_Type_Projectile : MonoBehaviour
 		hit = false;
 
 		// Detonate this object's own explosive, if any.
-		Explosion_Object explosionObject = (Explosion_Object)GetComponent(typeof(Explosion_Object));
+		Explosion_Object explosionObject = GetComponent<Explosion_Object>();
 		if (explosionObject != null) explosionObject.detonate = true;
 
 		// Push the target a little along the projectile's path.

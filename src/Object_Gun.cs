@@ -17,10 +17,10 @@ public class Object_Gun : MonoBehaviour
 	}
 
 	public virtual void Fire (){
-		Object_Projectile projectile = (Object_Projectile)projectileObject.GetComponent(typeof(Object_Projectile));
+		Object_Projectile projectile = projectileObject.GetComponent<Object_Projectile>();
 		for (int i = 0; i < projectile.projectilesPerShot; i++){
 			Instantiate(projectileObject, transform.position, transform.rotation);
 		}
-		((Explosion_Controller)GameObject.Find("EXPLOSION_Module").GetComponent(typeof(Explosion_Controller))).AddCartridge(transform.position, transform.right);
+		GameObject.Find("EXPLOSION_Module").GetComponent<Explosion_Controller>().AddCartridge(transform.position, transform.right);
 	}
 }

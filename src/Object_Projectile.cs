@@ -78,18 +78,18 @@ public class Object_Projectile : MonoBehaviour
 		Physics.IgnoreLayerCollision (2, 2, true);
 		
 		// The desired explosion object for the bullet to communicate with.
-		explosionObject = (Explosion_Object)GetComponent(typeof(Explosion_Object));
+		explosionObject = GetComponent<Explosion_Object>();
 
 		// Get the explosion module
 		explosionModule=GameObject.Find("EXPLOSION_Module");
-		explosionControl =(Explosion_Controller)explosionModule.GetComponent(typeof(Explosion_Controller));		
+		explosionControl =explosionModule.GetComponent<Explosion_Controller>();		
 
 		// Select the player's active camera -(Since we're using a demo game with multiple cameras. In your own game change this part.)
 		camobj = Camera.main.gameObject;
 		camControl =(DemoPlayerController)camobj.GetComponent("DemoPlayerController");
 		// Select the gun that the player is currently using.
 		gunObject = camControl.currentGunObject.transform;
-		gunComponent = (Object_Gun)gunObject.gameObject.GetComponent(typeof(Object_Gun));			
+		gunComponent = gunObject.gameObject.GetComponent<Object_Gun>();			
 		
 		Vector3 ammoTotals=new Vector3();
 		// Only the x component of the ammo table is used, and only for non-custom ammunition;
@@ -152,7 +152,7 @@ public class Object_Projectile : MonoBehaviour
 		
 		
 		// Cache the Trail gameObject.
-		trailComponent = (TrailRenderer)gameObject.GetComponent(typeof(TrailRenderer));
+		trailComponent = gameObject.GetComponent<TrailRenderer>();
 		
 		// Check to see if the projectile is a tracer.
 		isATracer = true;
@@ -271,12 +271,12 @@ public class Object_Projectile : MonoBehaviour
 					showHitEffects = true;
 					
 					// Check to see what type of Detonation_Type module the target has and activate it if possible.
-					Detonation_Type_Projectile detectProj = (Detonation_Type_Projectile)hit.transform.gameObject.GetComponent(typeof(Detonation_Type_Projectile));					
+					Detonation_Type_Projectile detectProj = hit.transform.gameObject.GetComponent<Detonation_Type_Projectile>();					
 					if (detectProj==null){
 						// If the hit object lacks the module, the last child that has one is used.
 						foreach (Transform childProj in hit.transform){
-							if ((Detonation_Type_Projectile)childProj.gameObject.GetComponent(typeof(Detonation_Type_Projectile))!=null){
-								detectProj=(Detonation_Type_Projectile)childProj.transform.gameObject.GetComponent(typeof(Detonation_Type_Projectile));
+							if (childProj.gameObject.GetComponent<Detonation_Type_Projectile>()!=null){
+								detectProj=childProj.gameObject.GetComponent<Detonation_Type_Projectile>();
 							}
 						}
 					}							

@@ -45,7 +45,7 @@ public class sfx_Object_Sound : MonoBehaviour
 
 		// Cache connections to the Explosion Module.
 		explosionModule=GameObject.Find("EXPLOSION_Module");
-		explosionControl =(Explosion_Controller)explosionModule.GetComponent(typeof(Explosion_Controller));
+		explosionControl =explosionModule.GetComponent<Explosion_Controller>();
 		
 		// Needed for checking distance from an object to play the sound.
 		audioListenerObject =  Camera.main.gameObject;

@@ -100,7 +100,6 @@ namespace UnityEngine
 		}
 
 		public T GetComponent<T> () => components.OfType<T> ().FirstOrDefault (c => (c as Object));
-		public Component GetComponent (Type type) => components.FirstOrDefault (c => c && type.IsInstanceOfType (c));
 		public Component GetComponent (string type) => components.FirstOrDefault (c => c && c.GetType ().Name == type);
 		/// <summary>Searches this object and its children, active ones only.</summary>
 		public T GetComponentInChildren<T> ()
@@ -141,7 +140,6 @@ namespace UnityEngine
 		internal override bool alive => !destroyed && owner is not null && owner.alive;
 
 		public T GetComponent<T> () => owner.GetComponent<T> ();
-		public Component GetComponent (Type type) => owner.GetComponent (type);
 		public Component GetComponent (string type) => owner.GetComponent (type);
 		public T GetComponentInChildren<T> () => owner.GetComponentInChildren<T> ();
 		public void SendMessage (string methodName) => owner.SendMessage (methodName);
