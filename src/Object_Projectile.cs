@@ -375,9 +375,8 @@ public class Object_Projectile : MonoBehaviour
 	float targetHardness = 1.0f; // Used to affect how much the object bounces away when hitting it.
 
 	public virtual void  DetonateStart (){
-		bool shouldDetonate = true;
 		// Create an explosion if a bullet hits a surface.
-		if (detonate == shouldDetonate && !hasDetonated){			
+		if (detonate && !hasDetonated){			
 			explosionObject.detonate=true;// Start the detonation.
 			// Once the detonation count reaches maxDetonations, no further detonation can fire.
 			if (numDetonations >= maxDetonations) hasDetonated = true;
