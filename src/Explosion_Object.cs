@@ -1,8 +1,6 @@
 using System;
 using UnityEngine;
 using System.Collections;
-using Boo.Lang;
-using UnityScript.Lang;
 using Random = UnityEngine.Random;
 /// <summary>
 /// Explosive component: on a detonate request it rolls for misfire, checks arming and water, waits

@@ -1,7 +1,5 @@
 using System;
 using UnityEngine;
-using Boo.Lang;
-using UnityScript.Lang;
 using Random = UnityEngine.Random;
 [Serializable]
 public class Object_Debris : MonoBehaviour
