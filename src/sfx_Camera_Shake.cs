@@ -24,8 +24,8 @@ public class sfx_Camera_Shake : MonoBehaviour
 	public float shakeTime=1f; // Frequency of shakeFactor.
 
    	public float groundPosition;
-	float shakeFactory; //Y-Axis (elevation) shakeFactor
-	float shakeFactorx; //X-Axis (heading) shakeFactor
+	float shakeFactorY; //Y-Axis (elevation) shakeFactor
+	float shakeFactorX; //X-Axis (heading) shakeFactor
 
 
 
@@ -65,17 +65,17 @@ public class sfx_Camera_Shake : MonoBehaviour
 			if (shakeTime > Random.Range(.01f,.08f))
 			{
 				// X-AXIS
-				shakeFactorx = movement.x+Random.Range(cameraShake*.5f, -cameraShake);
+				shakeFactorX = movement.x+Random.Range(cameraShake*.5f, -cameraShake);
 				
 				// Y-AXIS
-				shakeFactory = movement.y+Random.Range((-cameraShake*.2f), cameraShake*.2f);
+				shakeFactorY = movement.y+Random.Range((-cameraShake*.2f), cameraShake*.2f);
 				
 				shakeTime = 0;
 			}
 
 			// Use a cached value and reference it later to keep the computation time low.
-			movement.x=Mathf.Lerp(movement.x, shakeFactorx, Time.deltaTime*5);
-			movement.y=Mathf.Lerp(movement.y, shakeFactory, Time.deltaTime*3);
+			movement.x=Mathf.Lerp(movement.x, shakeFactorX, Time.deltaTime*5);
+			movement.y=Mathf.Lerp(movement.y, shakeFactorY, Time.deltaTime*3);
 			cameraShake=Mathf.Lerp(cameraShake, 0, Time.deltaTime*4);
 		}
 		
