@@ -157,7 +157,7 @@ public class BigAdHandler : MonoBehaviour
 		yield return www2;
 		if (www2.error == null) {
 			DontDestroyOnLoad (texturename);
-			GuiTextureSizer(smallBannerTexture.GetComponent<GUITexture>(),1280,800);
+			GuiTextureSizer(smallBannerTexture.GetComponent<GUITexture>(),buildTexPageWidth,buildTexPageHeight);
 			closeGui.gameObject.SetActive (true);
 			texturename.GetComponent<GUITexture> ().texture = www2.texture;
 			isLoadedSuccessfully = true;
