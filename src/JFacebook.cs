@@ -17,11 +17,10 @@ public class JFacebook : MonoBehaviour {
 
     public JFacebook()
     {
-        List<string> list = new List<string>();
-        list.Add("public_profile");
-        list.Add("email");
-        list.Add("user_friends");
-		perms = list;
+        perms = new List<string>();
+        perms.Add("public_profile");
+        perms.Add("email");
+        perms.Add("user_friends");
 	}
 
     private void InitCallback()
